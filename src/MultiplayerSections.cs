@@ -1,0 +1,7 @@
+public enum MultiplayerSections
+{
+	NewGame,
+	Duels,
+	Friends,
+	PotPanel
+}

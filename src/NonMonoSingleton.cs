@@ -1,0 +1,17 @@
+/// <summary>
+/// Plain singleton for classes that are not components: created once, on first use.
+/// </summary>
+public class NonMonoSingleton<T> where T : class, new()
+{
+	private static T _instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (_instance == null)
+				_instance = new T ();
+			return _instance;
+		}
+	}
+}

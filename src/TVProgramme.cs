@@ -1,0 +1,5 @@
+public enum TVProgramme
+{
+	football,
+	lottery
+}
