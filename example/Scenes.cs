@@ -12,6 +12,7 @@ public static class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene("Garage", Garage);
+		EngineHost.RegisterPrefab("Prefabs/PopUp", PopUpPrefab);
 	}
 
 	/// <summary>A new object under a parent (or at the root), inactive until its root is activated.</summary>
@@ -37,6 +38,52 @@ public static class Scenes
 		return cam.GetComponent<Camera>();
 	}
 
+	/// <summary>The pop-up view: its contents and the one-, two-, three- and Facebook two-button layouts.</summary>
+	static GameObject PopUpPrefab()
+	{
+		GameObject root = Make("PopUp");
+		root.SetActive(false);
+		GameObject view = Make("View", root.transform);
+		PopUpUI ui = view.AddComponent<PopUpUI>();
+		ui.Content1Img = Make("Image", Make("Content1", view.transform).transform).AddComponent<Image>();
+		ui.Content1 = (RectTransform)ui.Content1Img.transform.parent;
+		ui.Content1Title = Label("Title", ui.Content1, "");
+		ui.Content1Text = Label("Text", ui.Content1, "");
+		ui.Content2Img = Make("Reward", ui.Content1).AddComponent<Image>();
+		ui.Content2 = (RectTransform)Make("Content2", view.transform).transform;
+		ui.Content2Title = Label("Title", ui.Content2, "");
+		ui.Content2Text = Label("Text", ui.Content2, "");
+		ui.NoteText = Label("Note", view.transform, "");
+		ui.Note = ui.NoteText.gameObject;
+		ui.Button1 = Layout(view, "Buttons1", ui.Buttons1List, PopUpResults.CLOSE);
+		ui.Button2 = Layout(view, "Buttons2", ui.Buttons2List, PopUpResults.YES, PopUpResults.NO);
+		ui.Button3 = Layout(view, "Buttons3", ui.Buttons3List, PopUpResults.YES, PopUpResults.NO, PopUpResults.CLOSE);
+		ui.Button2Facebook = Layout(view, "Buttons2Facebook", ui.Buttons2FacebookList, PopUpResults.NO, PopUpResults.CLOSE);
+		root.SetActive(true);
+		return root;
+	}
+
+	/// <summary>A row of pop-up buttons; each one's click hands its code to PopUpUI.ButtonClick.</summary>
+	static RectTransform Layout(GameObject view, string name, System.Collections.Generic.List<PopUpButtonUI> list, params int[] codes)
+	{
+		GameObject row = Make(name, view.transform);
+		PopUpUI ui = view.GetComponent<PopUpUI>();
+		for (int i = 0; i < codes.Length; i++)
+		{
+			GameObject b = Make("Button" + (i + 1), row.transform);
+			b.AddComponent<Image>();
+			Label("Label", b.transform, "");
+			PopUpButtonUI button = b.AddComponent<PopUpButtonUI>();
+			button.AdditiveTextObject = Make("Additive", b.transform);
+			Label("Text", button.AdditiveTextObject.transform, "");
+			button.GlowAnimation = Make("Glow", b.transform);
+			int code = codes[i];
+			b.AddComponent<Button>().onClick.AddListener(() => ui.ButtonClick(code));
+			list.Add(button);
+		}
+		return (RectTransform)row.transform;
+	}
+
 	static void Garage()
 	{
 		GameObject root = Make("Garage");
@@ -49,6 +96,17 @@ public static class Scenes
 		tvc.Lottery = Make("Lottery", tv.transform);
 		Label("Label", tvc.Lottery.transform, "lottery");
 		tvc.Lottery.SetActive(false);
+		MoneyLabelUI money = Make("TopPanel", root.transform).AddComponent<MoneyLabelUI>();
+		money.MoneyText = Label("Money", money.transform, "");
+		GameObject settingsObject = Make("Settings", root.transform);
+		settingsObject.AddComponent<Animation>();
+		SettingsPanelController settings = settingsObject.AddComponent<SettingsPanelController>();
+		settings.BackgroundFrame = Make("Frame", settingsObject.transform);
+		Label("Title", settings.BackgroundFrame.transform, "Settings");
+		settings.CreditsButton = Label("CreditsButton", settingsObject.transform, "Credits").gameObject;
+		settings.Version = Label("Version", settingsObject.transform, "v1.3").gameObject;
+		settings.CreditsButton.SetActive(false);
+		settings.Version.SetActive(false);
 		root.SetActive(true);
 	}
 }

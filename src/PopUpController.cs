@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>

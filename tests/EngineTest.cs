@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -6,10 +10,28 @@ using Xunit;
 /// <summary>Each test starts from a clean engine with the host's scenes and prefabs registered.</summary>
 public abstract class EngineTest
 {
+	static Dictionary<FieldInfo, object> initialHandlers;
+
 	protected EngineTest()
 	{
 		EngineHost.Reset();
 		Scenes.Register();
+		RestoreStaticHandlers();
+	}
+
+	/// <summary>
+	/// Static events outlive the objects of a test: each test starts with the handlers the types
+	/// began with.
+	/// </summary>
+	static void RestoreStaticHandlers()
+	{
+		if (initialHandlers == null)
+			initialHandlers = typeof(PopUpController).Assembly.GetTypes().Concat(typeof(SA_Singleton<>).Assembly.GetTypes())
+				.Where(t => !t.ContainsGenericParameters)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly)
+				.ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var kv in initialHandlers) kv.Key.SetValue(null, kv.Value);
 	}
 
 	/// <summary>A component on a new object, with its scene values set before it wakes.</summary>

@@ -1,0 +1,5 @@
+public enum ControlType
+{
+	buttons,
+	gyro
+}

@@ -1,0 +1,4 @@
+public class CustomizationTemplate
+{
+	public string Id;
+}

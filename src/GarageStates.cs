@@ -1,0 +1,8 @@
+public enum GarageStates
+{
+	SofaScreen,
+	ChooseBikeScreen,
+	StickmanCustomizationScreen,
+	BikeUpgradesScreen,
+	DailyChallengeScreen
+}

@@ -1,0 +1,7 @@
+public enum LotteryRewardType
+{
+	Coins,
+	Helmets,
+	Customization,
+	Bike
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Declared in the order the tutorial goes through them.
+/// </summary>
+public enum MultiplayerTutorialState
+{
+	NotStarted,
+	InProgress,
+	Ended
+}

@@ -1,0 +1,5 @@
+public enum ST_CurrencyType
+{
+	Coins,
+	Real
+}

@@ -1,0 +1,7 @@
+public enum ST_Item
+{
+	Coin,
+	Helmet,
+	Speacials,
+	Discounts
+}

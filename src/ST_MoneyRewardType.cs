@@ -1,0 +1,7 @@
+public enum ST_MoneyRewardType
+{
+	Cheat,
+	Lottery,
+	Multiplayer,
+	Purchase
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// A track's progress, from closed to the best result.
+/// </summary>
+public enum TrackState
+{
+	Closed,
+	Played,
+	Bronze,
+	Silver,
+	Gold
+}
