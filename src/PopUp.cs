@@ -14,5 +14,6 @@ public enum PopUp
 	no_efforts_left,
 	next_block_unlocked,
 	buy_helm_after_10_deaths,
-	helm_empty
+	helm_empty,
+	server_connection
 }
