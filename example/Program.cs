@@ -20,6 +20,7 @@ public static class Program
 			else if (args[i] == "--service" && i + 1 < args.Length) Scenes.ServiceFile = args[++i];
 			else scene = args[i];
 		}
+		if (Scenes.ServiceFile != null) ServiceState.Load(Scenes.ServiceFile);
 		Scenes.Register();
 		EngineHost.LoadScene(scene);
 		EngineHost.RunFor(1f);

@@ -15,6 +15,7 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		EngineHost.Reset();
+		ServiceState.Reset();
 		Scenes.Register();
 		RestoreStaticHandlers();
 	}

@@ -63,6 +63,10 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 {
 	/// <summary>Google billing's general error: not a user cancel.</summary>
 	const int RESPONSE_ERROR = 6;
+	/// <summary>The billing library's code for a flow the user cancelled.</summary>
+	const int RESPONSE_USER_CANCELLED = -1005;
+
+	static bool cancelNextForTest;
 
 	static readonly HashSet<string> markedForTest = new HashSet<string>();
 
@@ -72,8 +76,12 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 	/// <summary>Tests only: makes IsProductPurchased true for that product id. Nothing else calls it.</summary>
 	public static void MarkPurchasedForTest(string sku) { markedForTest.Add(sku); }
 
+	/// <summary>Tests only: the next purchase flow ends as if the user cancelled it. Nothing else calls it.</summary>
+	public static void UserCancelsNextPurchaseForTest() { cancelNextForTest = true; }
+
 	internal static void ResetStandIn()
 	{
+		cancelNextForTest = false;
 		markedForTest.Clear();
 		OnBillingConnectFinishedAction = null;
 		OnPurchaseFlowFinishedAction = null;
@@ -94,7 +102,8 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 	{
 		UM_InAppProduct product = GetProductById(SKU);
 		if (product == null) Debug.LogWarning("UM_InAppPurchaseManager.Purchase: unknown product " + SKU);
-		var result = new UM_PurchaseResult { isSuccess = false, product = product ?? new UM_InAppProduct { id = SKU, AndroidId = SKU }, ResponceCode = RESPONSE_ERROR };
+		var result = new UM_PurchaseResult { isSuccess = false, product = product ?? new UM_InAppProduct { id = SKU, AndroidId = SKU }, ResponceCode = cancelNextForTest ? RESPONSE_USER_CANCELLED : RESPONSE_ERROR };
+		cancelNextForTest = false;
 		Debug.Log("UM_InAppPurchaseManager.Purchase " + SKU + ": not paid");
 		PluginCallbacks.Post(() => OnPurchaseFlowFinishedAction?.Invoke(result));
 	}
