@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>The game-service state file the run names (--service).</summary>
 	public static string ServiceFile;
@@ -12,7 +12,9 @@ public static class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene("Garage", Garage);
+		EngineHost.RegisterScene("TrackBlocks", () => { });
 		EngineHost.RegisterPrefab("Prefabs/PopUp", PopUpPrefab);
+		RegisterGaragePrefabs();
 	}
 
 	/// <summary>A new object under a parent (or at the root), inactive until its root is activated.</summary>
@@ -28,6 +30,15 @@ public static class Scenes
 		Text t = Make(name, parent).AddComponent<Text>();
 		t.text = text;
 		return t;
+	}
+
+	/// <summary>An object under a parent with a label, shown or hidden.</summary>
+	public static GameObject Panel(string name, Transform parent, string text, bool active = true)
+	{
+		GameObject go = Make(name, parent);
+		if (text != null) Label("Label", go.transform, text);
+		go.SetActive(active);
+		return go;
 	}
 
 	public static Camera MainCamera(Transform parent = null)
@@ -82,31 +93,5 @@ public static class Scenes
 			list.Add(button);
 		}
 		return (RectTransform)row.transform;
-	}
-
-	static void Garage()
-	{
-		GameObject root = Make("Garage");
-		root.SetActive(false);
-		MainCamera(root.transform);
-		GameObject tv = Make("TV", root.transform);
-		GarageTVController tvc = tv.AddComponent<GarageTVController>();
-		tvc.Football = Make("Football", tv.transform);
-		Label("Label", tvc.Football.transform, "football");
-		tvc.Lottery = Make("Lottery", tv.transform);
-		Label("Label", tvc.Lottery.transform, "lottery");
-		tvc.Lottery.SetActive(false);
-		MoneyLabelUI money = Make("TopPanel", root.transform).AddComponent<MoneyLabelUI>();
-		money.MoneyText = Label("Money", money.transform, "");
-		GameObject settingsObject = Make("Settings", root.transform);
-		settingsObject.AddComponent<Animation>();
-		SettingsPanelController settings = settingsObject.AddComponent<SettingsPanelController>();
-		settings.BackgroundFrame = Make("Frame", settingsObject.transform);
-		Label("Title", settings.BackgroundFrame.transform, "Settings");
-		settings.CreditsButton = Label("CreditsButton", settingsObject.transform, "Credits").gameObject;
-		settings.Version = Label("Version", settingsObject.transform, "v1.3").gameObject;
-		settings.CreditsButton.SetActive(false);
-		settings.Version.SetActive(false);
-		root.SetActive(true);
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MiniJSON;
 
 /// <summary>
 /// Friend row that opens the wager panel for a challenge.

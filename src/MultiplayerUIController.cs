@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UnionAssets.FLE;
 
 /// <summary>
 /// Tabbed multiplayer menu. At most one section object and one tab button are active at a time, and

@@ -247,6 +247,41 @@ public class PlayerData : Singletone<PlayerData>
 	}
 
 	/// <summary>
+	/// Wins and losses against the participant's player; none for an unknown one.
+	/// </summary>
+	public ParticipantStats GetMultiplayerStatsForParticipant (UM_TBM_Participant participant)
+	{
+		ParticipantStats stats = new ParticipantStats ();
+		if (participant != null && participant.PlayerId != string.Empty)
+		{
+			stats.Wins = PlayerPrefs.GetInt ("MultiplayerWinsVs_" + participant.PlayerId, 0);
+			stats.Looses = PlayerPrefs.GetInt ("MultiplayerLossesVs_" + participant.PlayerId, 0);
+		}
+		return stats;
+	}
+
+	/// <summary>
+	/// A win also lengthens the current streak and the best one with it.
+	/// </summary>
+	public void IncrementWinForParticipant (UM_TBM_Participant participant)
+	{
+		PlayerPrefs.SetInt ("MultiplayerWinsVs_" + participant.PlayerId, GetMultiplayerStatsForParticipant (participant).Wins + 1);
+		int streak = PlayerPrefs.GetInt ("MultiplayerWinStreak", 0) + 1;
+		PlayerPrefs.SetInt ("MultiplayerWinStreak", streak);
+		if (streak > MultiplpayerBestWinStreak)
+			MultiplpayerBestWinStreak = streak;
+	}
+
+	/// <summary>
+	/// A loss ends the current streak.
+	/// </summary>
+	public void IncrementLooseForParticipant (UM_TBM_Participant participant)
+	{
+		PlayerPrefs.SetInt ("MultiplayerLossesVs_" + participant.PlayerId, GetMultiplayerStatsForParticipant (participant).Looses + 1);
+		PlayerPrefs.SetInt ("MultiplayerWinStreak", 0);
+	}
+
+	/// <summary>
 	/// Counts a multiplayer race on the current bike.
 	/// </summary>
 	public void IncreaseCurrentMultiplayerBikeCounter ()

@@ -12,6 +12,16 @@ public static class ResourcesManager
 		return Object.Instantiate (Resources.Load (PrefabsFolder + name)) as GameObject;
 	}
 
+	public static MultiplayerDuelPanel LoadMultiplayerDuelPanel ()
+	{
+		return LoadObjectPrefab ("MultiplayerDuelPanel").GetComponent<MultiplayerDuelPanel> ();
+	}
+
+	public static MultiplayerFriendPanel LoadMultiplayerFriendPanel ()
+	{
+		return LoadObjectPrefab ("MultiplayerFriendPanel").GetComponent<MultiplayerFriendPanel> ();
+	}
+
 	public static Sprite LoadAtlasSprite (string atlas, string spriteName)
 	{
 		return Resources.Load<Sprite> ("Atlases/" + atlas + "/" + spriteName);

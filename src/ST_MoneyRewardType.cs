@@ -3,5 +3,6 @@ public enum ST_MoneyRewardType
 	Cheat,
 	Lottery,
 	Multiplayer,
-	Purchase
+	Purchase,
+	Ad
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class ST_ProductConfig : NonMonoSingleton<ST_ProductConfig>
 {
-	private List<ST_ProductTemplate> Products;
+	public List<ST_ProductTemplate> Products;
 
 	public ST_ProductConfig ()
 	{

@@ -73,11 +73,7 @@ namespace UnityEngine
 			build();
 		}
 
-		internal static void RequestLoad(string name)
-		{
-			if (!scenes.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' is not registered");
-			pendingScene = name;
-		}
+		internal static void RequestLoad(string name) { pendingScene = name; }
 
 		public static string PendingScene { get { return pendingScene; } }
 
@@ -139,6 +135,11 @@ namespace UnityEngine
 			foreach (var d in delayedDestroys.ToArray())
 				if (Time.time >= d.Key) { delayedDestroys.Remove(d); DestroyNow(d.Value); }
 
+			if (pendingScene != null && !scenes.ContainsKey(pendingScene))
+			{
+				Debug.LogError("Scene '" + pendingScene + "' is not registered; " + SceneName + " stays");
+				pendingScene = null;
+			}
 			if (pendingScene != null) LoadScene(pendingScene);
 		}
 
