@@ -23,7 +23,7 @@ public static class Program
 		if (Scenes.ServiceFile != null) ServiceState.Load(Scenes.ServiceFile);
 		Scenes.Register();
 		EngineHost.LoadScene(scene);
-		EngineHost.RunFor(1f);
+		Frames(50);
 		Console.WriteLine("scene " + EngineHost.SceneName + " loaded; commands: tick [N], wait SECONDS, call Type.Method [args], mouse X Y, screen, quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -43,10 +43,10 @@ public static class Program
 		switch (words[0])
 		{
 			case "tick":
-				EngineHost.Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
+				Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
 				return "ok";
 			case "wait":
-				EngineHost.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
+				Frames(EngineHost.FramesFor(Num(words[1])));
 				return "ok";
 			case "mouse":
 				Input.mousePosition = new Vector3(Num(words[1]), Num(words[2]), 0);
@@ -57,6 +57,18 @@ public static class Program
 				return Call(words[1], words.Skip(2).ToArray());
 			default:
 				return "unknown command: " + words[0];
+		}
+	}
+
+	/// <summary>Frames at the game's pace, so answers from the network arrive as they would in play.</summary>
+	static void Frames(int n)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 1; i <= n; i++)
+		{
+			EngineHost.Frame();
+			int ahead = (int)(i * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds);
+			if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 		}
 	}
 
@@ -90,7 +102,7 @@ public static class Program
 			object[] values;
 			if (!TryConvert(m.GetParameters(), args, out values)) continue;
 			object result = m.Invoke(obj, values);
-			EngineHost.Frame();
+			Frames(1);
 			return m.ReturnType == typeof(void) ? "ok" : "ok: " + result;
 		}
 		throw new ArgumentException("no public method " + methodName + " of " + typeName + " takes those arguments");

@@ -16,15 +16,21 @@ public static class Program
 		while (true)
 		{
 			HttpListenerContext context = listener.GetContext();
-			string body;
-			using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
-			string action = context.Request.Url.AbsolutePath.Trim('/');
-			Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + context.Request.HttpMethod + " /" + action + " " + body);
-			string answer = action == "purchase" ? "{\"valid\":false}" : "{\"ok\":true}";
-			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(answer);
-			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try { Answer(context); }
+			catch (Exception e) { Console.WriteLine("request dropped: " + e.Message); }
 		}
+	}
+
+	static void Answer(HttpListenerContext context)
+	{
+		string body;
+		using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
+		string action = context.Request.Url.AbsolutePath.Trim('/');
+		Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + context.Request.HttpMethod + " /" + action + " " + body);
+		string answer = action == "purchase" ? "{\"valid\":false}" : "{\"ok\":true}";
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(answer);
+		context.Response.ContentType = "application/json";
+		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		context.Response.Close();
 	}
 }

@@ -87,11 +87,14 @@ namespace UnityEngine
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
-		/// <summary>Runs frames until that much scaled game time has passed (unscaled when time is stopped).</summary>
-		public static void RunFor(float seconds)
+		/// <summary>Runs frames until that much game time has passed.</summary>
+		public static void RunFor(float seconds) { Frames(FramesFor(seconds)); }
+
+		/// <summary>The frames that make that much game time at the present speed (real time while time is stopped).</summary>
+		public static int FramesFor(float seconds)
 		{
-			int n = Mathf.CeilToInt(seconds / FrameTime - 0.001f);
-			Frames(Math.Max(n, 1));
+			float step = Time.timeScale > 0f ? FrameTime * Time.timeScale : FrameTime;
+			return Math.Max(1, Mathf.CeilToInt(seconds / step - 0.001f));
 		}
 
 		public static void Frame()
