@@ -22,7 +22,8 @@ public static class Program
 		}
 		if (Scenes.ServiceFile != null) ServiceState.Load(Scenes.ServiceFile);
 		Scenes.Register();
-		EngineHost.LoadScene(scene);
+		if (TracksConfig.Instance.Tracks.ContainsKey(scene)) SA_Singleton<LevelLoader>.Instance.LoadTrack(TracksConfig.Instance.Tracks[scene]);
+		else EngineHost.LoadScene(scene);
 		Frames(50);
 		Console.WriteLine("scene " + EngineHost.SceneName + " loaded; commands: tick [N], wait SECONDS, call Type.Method [args], mouse X Y, screen, quit");
 		string line;

@@ -5,8 +5,14 @@ using UnityEngine;
 /// </summary>
 public class LevelLoader : SA_Singleton<LevelLoader>
 {
+	/// <summary>
+	/// A track's scene loaded by name makes that track the current one.
+	/// </summary>
 	public void LoadLevel (Scene scene)
 	{
+		TracksConfig tracks = NonMonoSingleton<TracksConfig>.Instance;
+		if (tracks.Tracks.ContainsKey (scene.ToString ()))
+			tracks.CurrentTrack = tracks.Tracks[scene.ToString ()];
 		Application.LoadLevel (scene.ToString ());
 	}
 

@@ -41,4 +41,54 @@ public class MultiplayerGameController : MonoBehaviour
 		CurrentMatchData = new ST_TBM_MatchData (match);
 		return CurrentMatchData;
 	}
+
+	/// <summary>
+	/// Records the local run with its stake into the match. While the other has not raced, the
+	/// turn goes to them; else the faster run wins and the match ends. The tutorial's fake duel
+	/// ends the tutorial instead.
+	/// </summary>
+	public void FillUpWinScreen (MultiplayerWinScreen winScreen)
+	{
+		float time = Singletone<RaceTimer>.Instance.GetCurrnetTimeInSeconds ();
+		if (MultiplayerTutorialController.IsTutorInProgress ())
+		{
+			winScreen.SetValues ("you_won", time, -1f, Pot * 2);
+			MultiplayerTutorialController.GoNextStep ();
+			return;
+		}
+		UM_TBM_Match match = CurrentMatchData.Match;
+		PlayerData data = Singletone<PlayerData>.Instance;
+		GhostReplayData run = new GhostReplayData (data.CurrentBikeId, data.GetBikeLevel (data.CurrentBikeId),
+			NonMonoSingleton<TracksConfig>.Instance.CurrentTrack.Id, time, new byte[0], string.Empty);
+		CurrentMatchData.Replays.RemoveAll (r => r.ParticipantID == match.LocalParticipant.Id);
+		CurrentMatchData.Replays.Add (new MultiplayerReplayData (match.LocalParticipant.Id, Pot, run));
+
+		MultiplayerReplayData other = match.Competitor == null ? null : CurrentMatchData.GetReplay (match.Competitor.Id);
+		if (other == null)
+		{
+			match.TakeTurn (CurrentMatchData.Package);
+			winScreen.SetValues ("your_turn_done", time, -1f, Pot);
+			return;
+		}
+		UM_TBM_Outcome outcome = time < other.FinishTime ? UM_TBM_Outcome.Won : (time > other.FinishTime ? UM_TBM_Outcome.Lost : UM_TBM_Outcome.Tied);
+		match.Finish (outcome, CurrentMatchData.Package);
+		string result = outcome == UM_TBM_Outcome.Won ? "you_won" : (outcome == UM_TBM_Outcome.Lost ? "you_lost" : "you_tied");
+		winScreen.SetValues (result, time, other.FinishTime, Pot + other.Pot);
+	}
+
+	/// <summary>
+	/// Leaves the match being raced and goes back to the garage.
+	/// </summary>
+	public void Quit ()
+	{
+		if (!MultiplayerTutorialController.IsTutorInProgress () && CurrentMatchData != null)
+		{
+			UM_TBM_Match match = CurrentMatchData.Match;
+			if (match.IsLocalPlayerTurn)
+				match.QuitInTurn (match.Competitor);
+			else
+				match.QuitOutOfTurn ();
+		}
+		SA_Singleton<LevelLoader>.Instance.LoadLevel (Scene.Garage);
+	}
 }

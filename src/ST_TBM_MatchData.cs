@@ -35,6 +35,25 @@ public class ST_TBM_MatchData
 		}
 	}
 
+	/// <summary>
+	/// The runs packed for the match's data.
+	/// </summary>
+	public byte[] Package
+	{
+		get
+		{
+			MemoryStream stream = new MemoryStream ();
+			BinaryWriter writer = new BinaryWriter (stream);
+			writer.Write (Replays.Count);
+			foreach (MultiplayerReplayData replay in Replays)
+			{
+				writer.Write (replay.Package.Length);
+				writer.Write (replay.Package);
+			}
+			return stream.ToArray ();
+		}
+	}
+
 	public MultiplayerReplayData GetReplay (string participantId)
 	{
 		return Replays.Find (r => r.ParticipantID == participantId);

@@ -9,6 +9,8 @@ public class TrackTemplate
 	public string BlockId;
 	public string LeaderboardId;
 	public int AdsFreeCoins;
+	public int GoldRestarts;
+	public int SilverRestarts;
 
 	public int Index { get { return NonMonoSingleton<TracksConfig>.Instance.IndexOf (this); } }
 

@@ -1,0 +1,6 @@
+public enum PartsType
+{
+	head,
+	body,
+	legs
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TrackTube : MonoBehaviour
+{
+	public Material TubeMaterial;
+
+	public void SetMaterial (Material material)
+	{
+		TubeMaterial = material;
+	}
+}

@@ -1,0 +1,5 @@
+public enum TricksNotificationColor
+{
+	Default,
+	Green
+}
