@@ -77,7 +77,7 @@ public static partial class Scenes
 		ui.HelmetButton.gameObject.AddComponent<HelmentCountDsiplay>();
 		ui.HelmetButton.gameObject.SetActive(false);
 		ui.TimerPanel = Element("TimerPanel", t, null);
-		ui.TimerPanel.AddComponent<RaceTimer>();
+		Part<RaceTimer>("RaceTimer", t).TimerText = Label("Time", ui.TimerPanel.transform, "");
 		ui.PauseButton = Element("PauseButton", t, "Pause").AddComponent<Button>();
 		ui.InfoLabel = Part<InfoLabel>("InfoLabel", t);
 		ui.DiePanel = Panel("DiePanel", t, "Crash!", false);

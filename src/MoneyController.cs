@@ -69,8 +69,14 @@ public class MoneyController : Singletone<MoneyController>
 		return ConsumeCoins (product.Price);
 	}
 
+	/// <summary>
+	/// Without the coins, the store opens on its coins.
+	/// </summary>
 	public bool PurchaseDailyChalangeRefil (DailyChallengeTemplate challenge)
 	{
-		return ConsumeCoins (challenge.CoinsToRestore);
+		if (ConsumeCoins (challenge.CoinsToRestore))
+			return true;
+		SingletonePrefab<StoreUIController>.Instance.ShowStore (StoreSections.coins);
+		return false;
 	}
 }

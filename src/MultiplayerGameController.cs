@@ -15,6 +15,14 @@ public class MultiplayerGameController : MonoBehaviour
 
 	private static GameObject Preloader;
 
+	/// <summary>
+	/// A network race's finish shows its win screen, which FillUpWinScreen fills.
+	/// </summary>
+	void Awake ()
+	{
+		GetComponent<GamePlayController> ().OnLevelFinishedAction += Singletone<GameUIController>.Instance.FinishRace;
+	}
+
 	public static void ShowPreloader ()
 	{
 		if (Preloader == null)

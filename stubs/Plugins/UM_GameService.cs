@@ -33,7 +33,7 @@ public class UM_Player
 	public string PlayerId { get; private set; }
 	public string Name { get; internal set; }
 
-	/// <summary>The service holds no photos: null.</summary>
+	/// <summary>A blank placeholder picture named after the player (none for a free seat).</summary>
 	public Texture2D SmallPhoto { get; private set; }
 
 	public event Action<Texture2D> SmallPhotoLoaded;
@@ -42,6 +42,7 @@ public class UM_Player
 	{
 		PlayerId = playerId;
 		Name = name;
+		if (!string.IsNullOrEmpty(playerId)) SmallPhoto = new Texture2D(96, 96) { name = playerId };
 	}
 
 	public void LoadSmallPhoto() { SmallPhotoLoaded?.Invoke(SmallPhoto); }
