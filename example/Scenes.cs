@@ -15,6 +15,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("TrackBlocks", () => { });
 		EngineHost.RegisterPrefab("Prefabs/PopUp", PopUpPrefab);
 		RegisterGaragePrefabs();
+		RegisterMap();
 	}
 
 	/// <summary>A new object under a parent (or at the root), inactive until its root is activated.</summary>
