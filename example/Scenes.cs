@@ -16,6 +16,7 @@ public static partial class Scenes
 		EngineHost.RegisterPrefab("Prefabs/PopUp", PopUpPrefab);
 		RegisterGaragePrefabs();
 		RegisterRace();
+		RegisterMap();
 	}
 
 	/// <summary>A new object under a parent (or at the root), inactive until its root is activated.</summary>
