@@ -35,6 +35,25 @@ public abstract class EngineTest
 		foreach (var kv in initialHandlers) kv.Key.SetValue(null, kv.Value);
 	}
 
+	protected static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
+
+	/// <summary>The pop-up view while a pop-up is up, else null.</summary>
+	protected static PopUpUI ShownPopUp()
+	{
+		foreach (UnityEngine.Object o in EngineHost.FindAll(typeof(PopUpUI), false)) return (PopUpUI)o;
+		return null;
+	}
+
+	/// <summary>What the stand-ins print while the action runs.</summary>
+	protected static string Captured(Action act)
+	{
+		System.IO.TextWriter old = Console.Out;
+		var writer = new System.IO.StringWriter();
+		Console.SetOut(writer);
+		try { act(); } finally { Console.SetOut(old); }
+		return writer.ToString();
+	}
+
 	/// <summary>A component on a new object, with its scene values set before it wakes.</summary>
 	protected static T Add<T>(System.Action<T> setup = null, GameObject go = null) where T : Component
 	{

@@ -7,7 +7,6 @@ using Xunit;
 
 public class GarageTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 	static GarageUIController Garage { get { return GarageUIController.Instance; } }
 
 	/// <summary>Loads the Garage as a later load of the run: the services were started by the first.</summary>
@@ -18,20 +17,7 @@ public class GarageTests : EngineTest
 		EngineHost.Frame();
 	}
 
-	static string Captured(Action act)
-	{
-		TextWriter old = Console.Out;
-		var writer = new StringWriter();
-		Console.SetOut(writer);
-		try { act(); } finally { Console.SetOut(old); }
-		return writer.ToString();
-	}
 
-	static PopUpUI ShownPopUp()
-	{
-		foreach (UnityEngine.Object o in EngineHost.FindAll(typeof(PopUpUI), false)) return (PopUpUI)o;
-		return null;
-	}
 
 	[Fact]
 	public void EachReturnFlagLeadsToItsScreenAndIsCleared()

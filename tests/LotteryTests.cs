@@ -4,7 +4,6 @@ using Xunit;
 
 public class LotteryTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 
 	/// <summary>The wheel on screen, with a curve that keeps it where it was let go.</summary>
 	static LotteryController OpenWheel()

@@ -4,7 +4,6 @@ using Xunit;
 
 public class MapTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 	static MapUIController Map { get { return Object.FindObjectOfType<MapUIController>(); } }
 	static MapTrackInfoUIController Info { get { return Map.trackInfoPanel; } }
 	static MapSectorUIController Sector { get { return Map.GetComponentInChildren<MapSectorUIController>(); } }

@@ -8,7 +8,6 @@ using Xunit;
 
 public class MultiplayerTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 	static MoneyController Money { get { return Singletone<MoneyController>.Instance; } }
 
 	/// <summary>A later Garage of the run, the service connected or not, and the multiplayer menu up.</summary>
@@ -34,11 +33,6 @@ public class MultiplayerTests : EngineTest
 		return menu.GetComponentsInChildren<MultiplayerCheckButton>(true).First(s => s.Section == section);
 	}
 
-	static PopUpUI ShownPopUp()
-	{
-		foreach (UnityEngine.Object o in EngineHost.FindAll(typeof(PopUpUI), false)) return (PopUpUI)o;
-		return null;
-	}
 
 	static byte[] MatchData(int localPot)
 	{

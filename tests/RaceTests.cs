@@ -6,7 +6,6 @@ using Xunit;
 
 public class RaceTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 	static GameUIController UI { get { return GameUIController.Instance; } }
 	static int Coins { get { return Singletone<MoneyController>.Instance.CurrentMoneyQuantity; } }
 
@@ -20,22 +19,9 @@ public class RaceTests : EngineTest
 		return GamePlayController.Instance;
 	}
 
-	static PopUpUI ShownPopUp()
-	{
-		foreach (UnityEngine.Object o in EngineHost.FindAll(typeof(PopUpUI), false)) return (PopUpUI)o;
-		return null;
-	}
 
 	static string Notification { get { return TricksNotificationController.Instance.NotificationText.text; } }
 
-	static string Captured(Action act)
-	{
-		TextWriter old = Console.Out;
-		var writer = new StringWriter();
-		Console.SetOut(writer);
-		try { act(); } finally { Console.SetOut(old); }
-		return writer.ToString();
-	}
 
 	static byte[] OpponentRun(float time, int pot)
 	{

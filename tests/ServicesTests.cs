@@ -8,16 +8,10 @@ using Xunit;
 
 public class ServicesTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 	static MoneyController Money { get { return Singletone<MoneyController>.Instance; } }
 	static ST_BillingManager Billing { get { return Singletone<ST_BillingManager>.Instance; } }
 	static UnlockController Unlocks { get { return Singletone<UnlockController>.Instance; } }
 
-	static PopUpUI ShownPopUp()
-	{
-		foreach (UnityEngine.Object o in EngineHost.FindAll(typeof(PopUpUI), false)) return (PopUpUI)o;
-		return null;
-	}
 
 	static ST_ProductTemplate ForCoins(string id, int price)
 	{
@@ -111,8 +105,8 @@ public class ServicesTests : EngineTest
 			UM_InAppPurchaseManager.MarkPurchasedForTest("nuker_inapp");
 			UM_InAppPurchaseManager.MarkPurchasedForTest("item_coin1");
 			Billing.CheckUnrewardedItems();
-			RunUntil(() => requests.Count == 1 && !ST_WebServer.IsOfflineMode);
-			Assert.StartsWith("purchase user=&sku=nuker_inapp", requests[0]);
+			RunUntil(() => requests.Exists(r => r.StartsWith("purchase ")) && !ST_WebServer.IsOfflineMode);
+			Assert.Single(requests, r => r.StartsWith("purchase user=&sku=nuker_inapp"));
 			Assert.True(Billing.IsPurchased("nuker_inapp"));
 			Assert.False(Data.IsBikeUnlocked("nuker"));
 		}
@@ -128,11 +122,13 @@ public class ServicesTests : EngineTest
 		var state = (Tuple<HttpListener, List<string>>)ar.AsyncState;
 		HttpListenerContext context;
 		try { context = state.Item1.EndGetContext(ar); } catch (Exception) { return; }
+		if (!state.Item1.IsListening) return;
 		string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 		byte[] answer = System.Text.Encoding.UTF8.GetBytes("{\"valid\":false}");
 		context.Response.OutputStream.Write(answer, 0, answer.Length);
 		context.Response.Close();
 		lock (state.Item2) state.Item2.Add(context.Request.Url.AbsolutePath.Trim('/') + " " + body);
+		state.Item1.BeginGetContext(Answer, state);
 	}
 
 	static void RunUntil(Func<bool> done)

@@ -5,7 +5,6 @@ using Xunit;
 
 public class StateTests : EngineTest
 {
-	static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 	static MoneyController Money { get { return Singletone<MoneyController>.Instance; } }
 
 	[Fact]
