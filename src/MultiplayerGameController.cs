@@ -85,11 +85,12 @@ public class MultiplayerGameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the match being raced and goes back to the garage.
+	/// Goes back to the garage, leaving the match when the race is given up before its finish.
 	/// </summary>
 	public void Quit ()
 	{
-		if (!MultiplayerTutorialController.IsTutorInProgress () && CurrentMatchData != null)
+		bool givenUp = !GetComponent<GamePlayController> ().IsRaceFinished;
+		if (givenUp && !MultiplayerTutorialController.IsTutorInProgress () && CurrentMatchData != null)
 		{
 			UM_TBM_Match match = CurrentMatchData.Match;
 			if (match.IsLocalPlayerTurn)

@@ -314,6 +314,8 @@ public class RaceTests : EngineTest
 		Assert.Equal("Your run is in: now it's their turn", UI.MultiplayerWinScreen.GetComponent<MultiplayerWinScreen>().ResultText.text);
 		Assert.False(match.IsLocalPlayerTurn);
 		Assert.Equal(300, new ST_TBM_MatchData(match).LocalPlayerPot);
+		UI.GoMainMenu();
+		Assert.Equal(UM_TBM_Outcome.None, match.LocalParticipant.Outcome);
 
 		Data.TutorialMultiplayerState = MultiplayerTutorialState.InProgress;
 		SA_Singleton<LevelLoader>.Instance.LoadLevel(Scene.Track1);
