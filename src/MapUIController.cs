@@ -602,7 +602,7 @@ public class MapUIController : MonoBehaviour
     public string convertGoogleScoreToTime(long score)
     {
         var t = TimeSpan.FromMilliseconds(score);
-	   string answer = string.Format("{0:D2}:{1:D2}:{2:D2}",
+	   string answer = string.Format("{0:D2}:{1:D2}:{2:D3}",
                                     t.Minutes, t.Seconds, t.Milliseconds);
         return answer;
     }

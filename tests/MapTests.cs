@@ -139,7 +139,7 @@ public class MapTests : EngineTest
 		EngineHost.Frames(3);
 		ServiceState.AddFriend("p2", "Bob");
 		EngineHost.Frames(2);
-		Assert.Equal("1 Bob 01:10:00", Row(1));
+		Assert.Equal("1 Bob 01:10:000", Row(1));
 	}
 
 	[Fact]
@@ -151,7 +151,7 @@ public class MapTests : EngineTest
 		Assert.Equal("1 Rider1 01:21:111", Row(1));
 		Assert.Equal("3 Noname 01:23:333", Row(3));
 		Assert.Equal("5 Rider5 01:25:555", Row(5));
-		Assert.Equal("8 Player 01:39:00", Row(6));
+		Assert.Equal("8 Player 01:39:000", Row(6));
 
 		ServiceState.AddScore("lb_track1", ServiceState.LocalPlayerId, "", 70000);
 		UM_Leaderboard lb = SA_Singleton<UM_GameServiceManager>.Instance.GetLeaderboard("lb_track1");
@@ -159,7 +159,7 @@ public class MapTests : EngineTest
 		Point("Track1").OnTrackPointClick();
 		Assert.Equal("6 Rider6 01:26:666", Row(6));
 		EngineHost.Frame();
-		Assert.Equal("1 Player 01:10:00", Row(1));
+		Assert.Equal("1 Player 01:10:000", Row(1));
 	}
 
 	[Fact]
@@ -169,19 +169,19 @@ public class MapTests : EngineTest
 		ServiceState.AddScore("lb_track1", "p1", "Anna", 70000);
 		ServiceState.AddScore("lb_track1", "p2", "Bob", 60000);
 		LoadMap(true);
-		Assert.Equal("1 Bob 01:00:00", Row(1));
+		Assert.Equal("1 Bob 01:00:000", Row(1));
 		Assert.True(Info.globalButton.IsChecked && !Info.friendsButton.IsChecked);
 
 		Info.friendsButton.OnClickButton();
 		Assert.False(Info.PlayersInfo.activeSelf);
 		Assert.True(Info.friendsButton.IsChecked && !Info.globalButton.IsChecked);
 		EngineHost.Frame();
-		Assert.Equal("1 Anna 01:10:00", Row(1));
+		Assert.Equal("1 Anna 01:10:000", Row(1));
 		Info.friendsButton.OnClickButton();
 		Assert.True(Info.PlayersInfo.activeSelf);
 
 		Info.globalButton.OnClickButton();
-		Assert.Equal("1 Bob 01:00:00", Row(1));
+		Assert.Equal("1 Bob 01:00:000", Row(1));
 		Assert.Equal(UM_CollectionType.GLOBAL, Map.LeadersType);
 	}
 
