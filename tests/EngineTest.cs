@@ -54,6 +54,18 @@ public abstract class EngineTest
 		return writer.ToString();
 	}
 
+	/// <summary>A match's data holding one participant's run on Track1 with its stake.</summary>
+	protected static byte[] Run(string participantId, int pot, float time)
+	{
+		var run = new MultiplayerReplayData(participantId, pot, new GhostReplayData("nuker", 3, "Track1", time, new byte[0], ""));
+		var stream = new System.IO.MemoryStream();
+		var writer = new System.IO.BinaryWriter(stream);
+		writer.Write(1);
+		writer.Write(run.Package.Length);
+		writer.Write(run.Package);
+		return stream.ToArray();
+	}
+
 	/// <summary>A component on a new object, with its scene values set before it wakes.</summary>
 	protected static T Add<T>(System.Action<T> setup = null, GameObject go = null) where T : Component
 	{

@@ -34,17 +34,6 @@ public class MultiplayerTests : EngineTest
 	}
 
 
-	static byte[] MatchData(int localPot)
-	{
-		var run = new MultiplayerReplayData("p_1", localPot, new GhostReplayData("fastmax", 2, "Track4", 61.5f, new byte[0], ""));
-		var stream = new MemoryStream();
-		var writer = new BinaryWriter(stream);
-		writer.Write(1);
-		writer.Write(run.Package.Length);
-		writer.Write(run.Package);
-		return stream.ToArray();
-	}
-
 	[Fact]
 	public void MenuTabsSwitchOneSectionAndTheTutorialForcesDuels()
 	{
@@ -187,11 +176,11 @@ public class MultiplayerTests : EngineTest
 	public void DuelListShowsInvitesThenMatchesAndSettlesEndedOnes()
 	{
 		ServiceState.AddInvitation("inv1", "p1", "Anna");
-		ServiceState.AddMatch("m1", "p2", "Bob", true, UM_TBM_Outcome.None, MatchData(150));
+		ServiceState.AddMatch("m1", "p2", "Bob", true, UM_TBM_Outcome.None, Run("p_1", 150, 61.5f));
 		ServiceState.AddMatch("m2", "p3", "Cyrano de Bergerac the Magnificent", false);
-		ServiceState.AddMatch("m3", "p4", "Dee", false, UM_TBM_Outcome.Won, MatchData(200));
-		ServiceState.AddMatch("m4", "p5", "Eve", false, UM_TBM_Outcome.Lost, MatchData(300));
-		ServiceState.AddMatch("m5", "p6", "Fay", false, UM_TBM_Outcome.Tied, MatchData(100));
+		ServiceState.AddMatch("m3", "p4", "Dee", false, UM_TBM_Outcome.Won, Run("p_1", 200, 61.5f));
+		ServiceState.AddMatch("m4", "p5", "Eve", false, UM_TBM_Outcome.Lost, Run("p_1", 300, 61.5f));
+		ServiceState.AddMatch("m5", "p6", "Fay", false, UM_TBM_Outcome.Tied, Run("p_1", 100, 61.5f));
 		MultiplayerUIController menu = OpenMenu();
 		Assert.Equal("2", GameObject.Find("MultiplayerButton").GetComponent<MultiplayerDuelsCounter>().CounterLabel.text);
 		menu.SetSection(MultiplayerSections.Duels);

@@ -23,14 +23,6 @@ public class RaceTests : EngineTest
 	static string Notification { get { return TricksNotificationController.Instance.NotificationText.text; } }
 
 
-	static byte[] OpponentRun(float time, int pot)
-	{
-		var data = new ST_TBM_MatchData(ServiceState.AddMatch("tmp", "x", "x", true));
-		data.Replays.Add(new MultiplayerReplayData("p_2", pot, new GhostReplayData("nuker", 3, "Track1", time, new byte[0], "")));
-		ServiceState.AddMatch("tmp", "x", "x", true).Remove();
-		return data.Package;
-	}
-
 	[Fact]
 	public void SingleRaceChecksTheBikeSpawnsItAndStarts()
 	{
@@ -290,7 +282,7 @@ public class RaceTests : EngineTest
 		Assert.Equal(300 + TracksConfig.Instance.GetTrackTemplate("Track4").AdsFreeCoins, Coins);
 
 		Singletone<ST_GameServiceManager>.Instance.Connect();
-		UM_TBM_Match match = ServiceState.AddMatch("m1", "p2", "Bob", true, UM_TBM_Outcome.None, OpponentRun(50f, 300));
+		UM_TBM_Match match = ServiceState.AddMatch("m1", "p2", "Bob", true, UM_TBM_Outcome.None, Run("p_2", 300, 50f));
 		MultiplayerGameController.InitMatchData(match);
 		MultiplayerGameController.Pot = 300;
 		Data.MultiplayerGame = true;
