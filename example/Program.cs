@@ -85,6 +85,12 @@ public static class Program
 		return string.Join(Environment.NewLine, lines);
 	}
 
+	/// <summary>The billing stand-in's types: no press reaches them.</summary>
+	static readonly Type[] Billing = { typeof(UM_InAppPurchaseManager), typeof(AndroidInAppPurchaseManager) };
+
+	/// <summary>What holds the player's purchases and progress: only its values can be read.</summary>
+	static readonly Type[] Progress = { typeof(ST_BillingManager), typeof(PlayerData), typeof(MoneyController), typeof(InventoryController), typeof(UnlockController), typeof(UpgradeController) };
+
 	/// <summary>Calls a public method of the first (or #N-th) active component of a type, then runs a frame.</summary>
 	public static string Call(string target, string[] args)
 	{
@@ -97,6 +103,8 @@ public static class Program
 			typeName = typeName.Substring(0, typeName.IndexOf('#'));
 		}
 		Type type = FindType(typeName) ?? throw new ArgumentException("no type " + typeName);
+		if (Billing.Contains(type) || (Progress.Contains(type) && !methodName.StartsWith("get_")))
+			throw new ArgumentException("refused: " + typeName + "." + methodName + " is no player's press; buying is the store's and the garage's own buttons");
 		Object obj = EngineHost.FindAll(type, false).Skip(index - 1).FirstOrDefault() ?? throw new ArgumentException("no active " + typeName + " #" + index);
 		foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName && m.GetParameters().Length == args.Length))
 		{

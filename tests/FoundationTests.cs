@@ -168,4 +168,17 @@ public class FoundationTests : EngineTest
 		Assert.Equal(new byte[] { 1, 2, 3 }, read.RawData);
 		Assert.Equal("GreenBody", read.Customization);
 	}
+
+	[Fact]
+	public void HostRefusesCallsThatWouldPassThePurchaseCheck()
+	{
+		EngineHost.LoadScene("Garage");
+		EngineHost.Frame();
+		int coins = Singletone<MoneyController>.Instance.CurrentMoneyQuantity;
+		Assert.Throws<System.ArgumentException>(() => Program.Run("call ST_BillingManager.OnServerValidationResponce item_coin1 True"));
+		Assert.Throws<System.ArgumentException>(() => Program.Run("call PlayerData.UnlockBike nuker"));
+		Assert.Equal(coins, Singletone<MoneyController>.Instance.CurrentMoneyQuantity);
+		Assert.False(Data.IsBikeUnlocked("nuker"));
+		Assert.Equal("ok: False", Program.Run("call PlayerData.get_WasFirstPurchase"));
+	}
 }

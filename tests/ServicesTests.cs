@@ -175,6 +175,8 @@ public class ServicesTests : EngineTest
 	[Fact]
 	public void UnlocksFollowStarsCoinsAndIds()
 	{
+		Singletone<ST_GameServiceManager>.Instance.Connect();
+		EngineHost.Frame();
 		var blocks = new List<string>();
 		UnlockController.ActionBlockUnlocked += b => blocks.Add(b.Id);
 		for (int i = 0; i < 6; i++) TracksConfig.Instance.GetTrackTemplate(i).State = TrackState.Gold;

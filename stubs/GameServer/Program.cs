@@ -1,5 +1,6 @@
-// Stand-in for the game's web server: takes the requests of ST_WebServer on this machine, logs
-// each one, answers {"ok":true}, and refuses every purchase validation ({"valid":false}).
+// Stand-in for the game's web server: takes the requests of ST_WebServer on this machine, at the
+// address the game reads from src/Resources/WebServer.txt, logs each one, answers {"ok":true},
+// and refuses every purchase validation ({"valid":false}).
 using System;
 using System.IO;
 using System.Net;
@@ -8,7 +9,9 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string prefix = args.Length > 0 ? args[0] : "http://127.0.0.1:8085/";
+		string prefix = null;
+		foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "WebServer.txt")))
+			if (line.StartsWith("address=")) prefix = line.Substring("address=".Length).Trim();
 		var listener = new HttpListener();
 		listener.Prefixes.Add(prefix);
 		listener.Start();

@@ -228,6 +228,11 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 
 	public void UnlockAchievement(string id)
 	{
+		if (!IsConnected)
+		{
+			Debug.LogWarning("UM_GameServiceManager.UnlockAchievement: not connected");
+			return;
+		}
 		ServiceState.UnlockAchievement(id);
 		Console.WriteLine("Achievement unlocked: " + id);
 	}

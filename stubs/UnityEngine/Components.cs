@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components and assets: Camera (orthographic mapping), Light,
 // Rigidbody, Animator, the legacy Animation, AudioSource and the blank art assets. They hold state;
-// nothing is rendered, simulated or played.
+// nothing is rendered, simulated or played: the Animation prints a line for each clip it plays.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,8 +99,16 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return false; } }
 		public bool IsPlaying(string clipName) { return false; }
-		public bool Play() { lastPlayed = name; return true; }
-		public bool Play(string clipName) { lastPlayed = clipName; this[clipName].normalizedTime = this[clipName].speed < 0 ? 0f : 1f; return true; }
+		public bool Play() { return Play(name); }
+
+		/// <summary>Clips are blank: the clip ends at once, and a line says what would play.</summary>
+		public bool Play(string clipName)
+		{
+			lastPlayed = clipName;
+			this[clipName].normalizedTime = this[clipName].speed < 0 ? 0f : 1f;
+			Console.WriteLine("animation " + EngineHost.PathOf(gameObject) + ": " + clipName + (this[clipName].speed < 0 ? " backward" : ""));
+			return true;
+		}
 		public void Stop() { }
 	}
 

@@ -30,15 +30,15 @@ namespace UnityEngine.UI
 
 	public class Graphic : Behaviour
 	{
-		public Color color = Color.white;
+		public Color color { get; set; } = Color.white;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
 	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
-		public bool resizeTextForBestFit;
+		public int fontSize { get; set; } = 14;
+		public bool resizeTextForBestFit { get; set; }
 	}
 
 	public class Image : Graphic
