@@ -39,10 +39,11 @@ public class ST_WebServer : Singletone<ST_WebServer>
 	}
 
 	/// <summary>
-	/// Posts the form to the action's address; the answer's text goes to onAnswer.
+	/// Posts the form with the user's id to the action's address; the answer's text goes to onAnswer.
 	/// </summary>
 	public void Send (string action, WWWForm form, Action<string> onAnswer)
 	{
+		form.AddField ("user", ST_GameServiceManager.UserId);
 		StartCoroutine (Request (action, form, onAnswer));
 	}
 

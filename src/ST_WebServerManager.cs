@@ -8,7 +8,6 @@ public class ST_WebServerManager : NonMonoSingleton<ST_WebServerManager>
 	public void Init ()
 	{
 		WWWForm form = new WWWForm ();
-		form.AddField ("user", ST_GameServiceManager.UserId);
 		form.AddField ("session", SessionManager.CurrentSesionNumber);
 		Singletone<ST_WebServer>.Instance.Send ("init", form, null);
 	}

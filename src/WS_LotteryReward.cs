@@ -17,7 +17,6 @@ public class WS_LotteryReward
 	public void Send ()
 	{
 		WWWForm form = new WWWForm ();
-		form.AddField ("user", ST_GameServiceManager.UserId);
 		form.AddField ("reward", Reward.ToString ());
 		form.AddField ("quantity", Quantity);
 		Singletone<ST_WebServer>.Instance.Send ("lottery_reward", form, null);

@@ -16,7 +16,6 @@ public class WS_Purchase
 	public void Send ()
 	{
 		WWWForm form = new WWWForm ();
-		form.AddField ("user", ST_GameServiceManager.UserId);
 		form.AddField ("sku", Purchase.SKU);
 		form.AddField ("order", Purchase.orderId);
 		form.AddField ("token", Purchase.token);

@@ -18,7 +18,6 @@ public class WS_SocialAction
 	public void Send ()
 	{
 		WWWForm form = new WWWForm ();
-		form.AddField ("user", ST_GameServiceManager.UserId);
 		form.AddField ("network", Network);
 		form.AddField ("place", Place);
 		Singletone<ST_WebServer>.Instance.Send ("social_action", form, null);

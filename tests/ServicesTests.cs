@@ -106,7 +106,7 @@ public class ServicesTests : EngineTest
 			UM_InAppPurchaseManager.MarkPurchasedForTest("item_coin1");
 			Billing.CheckUnrewardedItems();
 			RunUntil(() => requests.Exists(r => r.StartsWith("purchase ")) && !ST_WebServer.IsOfflineMode);
-			Assert.Single(requests, r => r.StartsWith("purchase user=&sku=nuker_inapp"));
+			Assert.Single(requests, r => r.StartsWith("purchase sku=nuker_inapp&") && r.EndsWith("&user="));
 			Assert.True(Billing.IsPurchased("nuker_inapp"));
 			Assert.False(Data.IsBikeUnlocked("nuker"));
 		}
