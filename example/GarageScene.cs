@@ -46,6 +46,7 @@ public static partial class Scenes
 		choose.InfoPanel = Part<ChooseBikeInfoPanel>("InfoPanel", choose.transform);
 		choose.InfoPanel.Panel = Panel("Panel", choose.InfoPanel.transform, "Bike info", false);
 		choose.InfoPanel.BackToMultiplayerLabel = Panel("BackToMultiplayer", choose.InfoPanel.Panel.transform, "Back to multiplayer", false);
+		BikeRows(choose);
 		CustomizationUIController outfit = Part<CustomizationUIController>("Customization", ui);
 		outfit.CustomizationUI = Panel("CustomizationUI", outfit.transform, "Outfit", false);
 		UpgradesUIController upgrades = Part<UpgradesUIController>("Upgrades", ui);

@@ -12,7 +12,7 @@ public static partial class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene("Garage", Garage);
-		EngineHost.RegisterScene("TrackBlocks", () => { });
+		EngineHost.RegisterScene("TrackBlocks", TrackBlocks);
 		EngineHost.RegisterPrefab("Prefabs/PopUp", PopUpPrefab);
 		RegisterGaragePrefabs();
 		RegisterRace();

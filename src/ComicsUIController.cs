@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the comics page of a Comics over the screen; a tap hides it.
+/// Shows the comics page of a Comics over the screen; a tap hides it once "tap to continue" shows.
 /// </summary>
 public class ComicsUIController : SingletonePrefab<ComicsUIController>
 {
@@ -14,6 +14,6 @@ public class ComicsUIController : SingletonePrefab<ComicsUIController>
 	public void HideComics ()
 	{
 		foreach (ComicsSingle page in GetComponentsInChildren<ComicsSingle> (true))
-			page.gameObject.SetActive (false);
+			page.gameObject.SetActive (page.gameObject.activeSelf && !page.TapToOnScreen);
 	}
 }

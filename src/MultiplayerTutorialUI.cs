@@ -5,6 +5,29 @@ public class MultiplayerTutorialUI : Singletone<MultiplayerTutorialUI> {
     public GameObject DuelPointer;
     public GameObject PotPointer;
 
+    void Start()
+    {
+        ST_GameServiceManager.OnConnectionAtempttDone += ShowFirstPointer;
+        MultiplayerTutorialController.TutorialStateChanged += ShowFirstPointer;
+        ShowFirstPointer();
+    }
+
+    void OnDestroy()
+    {
+        ST_GameServiceManager.OnConnectionAtempttDone -= ShowFirstPointer;
+        MultiplayerTutorialController.TutorialStateChanged -= ShowFirstPointer;
+    }
+
+    /// <summary>
+    /// While the tutorial is in progress the garage points at the multiplayer button: when the
+    /// garage opens, when the game service has connected and when the tutorial starts.
+    /// </summary>
+    private void ShowFirstPointer()
+    {
+        if (MultiplayerTutorialController.IsTutorInProgress())
+            ShowMultikPointer();
+    }
+
     public void HideAll()
     {
         MultikPointer.SetActive(false);

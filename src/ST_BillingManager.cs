@@ -160,6 +160,7 @@ public class ST_BillingManager : Singletone<ST_BillingManager> {
                 OnPurchaseValidated(result);
             }
         } else {
+            Singletone<PlayerData>.Instance.WasUnsuccessfulPurchase = true;
             switch (Application.platform) {
             case RuntimePlatform.Android:
                 if (result.ResponceCode != BILLING_USER_CANCELLED) {

@@ -8,6 +8,9 @@ public class ST_Facebook : NonMonoSingleton<ST_Facebook>
 	public void LogIn ()
 	{
 		SA_Singleton<SPFacebook>.Instance.Login ();
+		// The Burrito is the Facebook bike: signing in unlocks it, as a bought bike is unlocked.
+		if (IsLoggedIn)
+			Singletone<UnlockController>.Instance.ProcessUnlockBike (NonMonoSingleton<BikesConfig>.Instance.GetBikeTemplate ("burrito"));
 	}
 
 	public bool IsLoggedIn
