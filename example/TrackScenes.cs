@@ -26,6 +26,7 @@ public static partial class Scenes
 		EngineHost.RegisterPrefab("Prefabs/DeathMark", () => Make("DeathMark"));
 		EngineHost.RegisterPrefab("Prefabs/TrackTube", () => { GameObject tube = Make("TrackTube"); tube.AddComponent<Rigidbody>(); tube.AddComponent<TrackTube>(); return tube; });
 		EngineHost.RegisterPrefab("Prefabs/DiscountOfferPanel", () => Row<DiscountOfferPanel>("DiscountOfferPanel"));
+		EngineHost.RegisterPrefab("Prefabs/MultiplayerPlayerPhoto", PlayerPhoto);
 	}
 
 	/// <summary>A track: camera, light, spawn point, the race controller and the track's settings.</summary>
@@ -130,6 +131,14 @@ public static partial class Scenes
 		helmet.gameObject.SetActive(false);
 		root.SetActive(true);
 		return root;
+	}
+
+	/// <summary>The player's photo in a network race, held a little above the rider's head.</summary>
+	static GameObject PlayerPhoto()
+	{
+		MultiplayerPlayerPhoto photo = Make("MultiplayerPlayerPhoto").AddComponent<MultiplayerPlayerPhoto>();
+		photo.DistanceY = 0.8f;
+		return photo.gameObject;
 	}
 
 	static GameObject BikeCheck()

@@ -316,8 +316,7 @@ public class GameUIController : Singletone<GameUIController>
 
     public void Play ()
     {
-    	// Pause and Play both pass scale 1, so the game is not frozen by time scale here; the
-    	// pause takes effect through the menu, the hidden UI and the paused replay recording.
+    	// Pause sets the time scale to 0 and Play sets it back to 1.
     	TimeManager.SetTimeScale (1, false);
     	
     	_IsPaused = false;
@@ -475,7 +474,7 @@ public class GameUIController : Singletone<GameUIController>
     {
         _IsPaused = true;
         
-        TimeManager.SetTimeScale (1, false);
+        TimeManager.SetTimeScale (0, false);
 
         GameMenu.SetActive(true);
         

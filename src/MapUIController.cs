@@ -596,7 +596,7 @@ public class MapUIController : MonoBehaviour
    
     /// <summary>
     /// The score is read as milliseconds and formatted as minutes:seconds:milliseconds. Hours are
-    /// dropped, and the milliseconds field can be three digits. For example, 83456 gives
+    /// dropped, and the milliseconds field always has three digits. For example, 83456 gives
     /// "01:23:456".
     /// </summary>
     public string convertGoogleScoreToTime(long score)

@@ -15,12 +15,31 @@ public class MultiplayerGameController : MonoBehaviour
 
 	private static GameObject Preloader;
 
+	private MultiplayerPlayerPhoto Photo;
+
 	/// <summary>
-	/// A network race's finish shows its win screen, which FillUpWinScreen fills.
+	/// A network race's finish shows its win screen, which FillUpWinScreen fills; each spawned
+	/// bike carries the player's photo.
 	/// </summary>
 	void Awake ()
 	{
 		GetComponent<GamePlayController> ().OnLevelFinishedAction += Singletone<GameUIController>.Instance.FinishRace;
+		GetComponent<GamePlayController> ().OnSpawnBike += ShowPlayerPhoto;
+	}
+
+	/// <summary>
+	/// The match's local participant's photo over the player's rider, at its prefab's offset. The
+	/// tutorial's fake duel has no match: its photo stays blank.
+	/// </summary>
+	void ShowPlayerPhoto ()
+	{
+		if (Photo == null)
+		{
+			Photo = ResourcesManager.LoadObjectPrefab ("MultiplayerPlayerPhoto").GetComponent<MultiplayerPlayerPhoto> ();
+			if (CurrentMatchData != null)
+				Photo.SetPlayer (CurrentMatchData.Match.LocalParticipant);
+		}
+		Photo.SetFollowedTransform (GetComponent<GamePlayController> ().CurrentPlayer.gameObject);
 	}
 
 	public static void ShowPreloader ()

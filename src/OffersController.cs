@@ -1,8 +1,9 @@
 using System;
 
 /// <summary>
-/// After a single race, offers the first discount whose item the player still lacks. The offer on
-/// show is kept in PlayerData; a new one starts its time when first shown.
+/// After a single race, offers the first discount whose item the player still lacks and whose time
+/// is not over. The offer on show is kept in PlayerData; a new one starts its time when first
+/// shown, and one whose time is over has ended for good.
 /// </summary>
 public static class OffersController
 {
@@ -24,6 +25,10 @@ public static class OffersController
 			if (Singletone<UnlockController>.Instance.IsItemForOfferUnlock (offer.ItemID))
 				continue;
 			PlayerData data = Singletone<PlayerData>.Instance;
+			if (data.CurrentOfferID == offer.Id && DateTime.Now >= offer.TargetTime)
+				data.AddOfferToEndedList (offer.Id);
+			if (data.IsOfferEnded (offer.Id))
+				continue;
 			if (data.CurrentOfferID != offer.Id)
 			{
 				data.CurrentOfferID = offer.Id;

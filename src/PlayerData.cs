@@ -221,6 +221,22 @@ public class PlayerData : Singletone<PlayerData>
 		return offer == null ? 0 : offer.Discount;
 	}
 
+	/// <summary>
+	/// Offers whose time is over; they are not shown again.
+	/// </summary>
+	public bool IsOfferEnded (string offerId)
+	{
+		return GetList ("EndedOffers").Contains (offerId);
+	}
+
+	public void AddOfferToEndedList (string offerId)
+	{
+		List<string> list = GetList ("EndedOffers");
+		if (!list.Contains (offerId))
+			list.Add (offerId);
+		PlayerPrefs.SetString ("EndedOffers", string.Join (",", list.ToArray ()));
+	}
+
 	public int DailyChallengeProgress { get { return PlayerPrefs.GetInt ("DailyChallengeProgress", 0); } set { PlayerPrefs.SetInt ("DailyChallengeProgress", value); } }
 	public int DailyChallengeCurrentProgressCounter { get { return PlayerPrefs.GetInt ("DailyChallengeCurrentProgressCounter", 0); } set { PlayerPrefs.SetInt ("DailyChallengeCurrentProgressCounter", value); } }
 	#endregion

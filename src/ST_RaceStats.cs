@@ -6,11 +6,21 @@
 public class ST_RaceStats
 {
 	private int Restarts;
-	private int _EarnedStars;
 
+	/// <summary>
+	/// The stars the restarts so far leave on the current track.
+	/// </summary>
 	public int EarnedStars
 	{
-		get { return _EarnedStars; }
+		get
+		{
+			TrackTemplate track = NonMonoSingleton<TracksConfig>.Instance.CurrentTrack;
+			if (Restarts <= track.GoldRestarts)
+				return 3;
+			if (Restarts <= track.SilverRestarts)
+				return 2;
+			return 1;
+		}
 	}
 
 	public void RegisterRestart ()
@@ -21,14 +31,7 @@ public class ST_RaceStats
 	public void CalculateFinishRaceStats ()
 	{
 		TrackTemplate track = NonMonoSingleton<TracksConfig>.Instance.CurrentTrack;
-		if (Restarts <= track.GoldRestarts)
-			_EarnedStars = 3;
-		else if (Restarts <= track.SilverRestarts)
-			_EarnedStars = 2;
-		else
-			_EarnedStars = 1;
-
-		TrackState reached = TrackState.Played + _EarnedStars;
+		TrackState reached = TrackState.Played + EarnedStars;
 		if (reached > track.State)
 		{
 			track.State = reached;

@@ -22,8 +22,13 @@ public class TrackPointUIController : MonoBehaviour
 		get { return NonMonoSingleton<TracksConfig>.Instance.GetTrackTemplate (TrackId); }
 	}
 
+	/// <summary>
+	/// A closed track cannot be selected.
+	/// </summary>
 	public void OnTrackPointClick ()
 	{
+		if (Track.State == TrackState.Closed)
+			return;
 		_map.ShowTrackInfoPanel (this);
 		SelectedMark.SetActive (true);
 	}

@@ -11,6 +11,7 @@ public class MapTests : EngineTest
 
 	static MapUIController LoadMap(bool connected = false)
 	{
+		foreach (TrackTemplate t in TracksConfig.Instance.Tracks.Values) t.State = TrackState.Played;
 		EngineHost.LoadScene("Map");
 		if (connected) Singletone<ST_GameServiceManager>.Instance.Connect();
 		EngineHost.Frames(4);
@@ -201,6 +202,18 @@ public class MapTests : EngineTest
 		Sector.PointerDown();
 		EngineHost.Frame();
 		Assert.False(a.NamePanel.activeSelf);
+	}
+
+	[Fact]
+	public void AClosedTrackCannotBeSelectedOrRaced()
+	{
+		MapUIController map = LoadMap();
+		TracksConfig.Instance.GetTrackTemplate("Track5").State = TrackState.Closed;
+		Point("Track5").OnTrackPointClick();
+		map.RaceButtonClick();
+		Assert.False(Point("Track5").SelectedMark.activeSelf);
+		Assert.Equal("Track 1", Info.TrackName.text);
+		Assert.Equal("Track1", EngineHost.PendingScene);
 	}
 
 	[Fact]

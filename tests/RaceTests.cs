@@ -357,7 +357,7 @@ public class RaceTests : EngineTest
 	}
 
 	[Fact]
-	public void ReplayWarnsFirstThenShares()
+	public void ReplayWarnsFirstThenSharesWithItsStars()
 	{
 		GamePlayController race = Race();
 		race.StartRace();
@@ -365,7 +365,14 @@ public class RaceTests : EngineTest
 		UI.WatchReplay();
 		Assert.Equal("Record your rides", ShownPopUp().Content2Title.text);
 		ShownPopUp().ButtonClick(PopUpResults.YES);
-		Assert.Contains("Video: sharing the last recording {gamename=", Captured(() => UI.WatchReplay()));
+		Assert.Contains("Video: sharing the last recording {gamename=Stickman Trials, level_name=Track 1, stars=3}", Captured(() => UI.WatchReplay()));
+
+		race = Race();
+		race.StartRace();
+		race.RegisterNewCheckpoint(Vector3.zero);
+		race.RestartLevel();
+		race.FinishRace();
+		Assert.Contains("stars=2}", Captured(() => UI.WatchReplay()));
 	}
 
 	[Fact]
@@ -398,6 +405,51 @@ public class RaceTests : EngineTest
 		EngineHost.Frame();
 		Assert.Equal(race.CurrentPlayer.transform.position + new Vector3(1, 3.5f, 0), photo.transform.position);
 		Assert.Equal(new Vector3(10000, 10000, 10000), UI.transform.position);
+	}
+
+	[Fact]
+	public void PauseStopsTheRaceClock()
+	{
+		Race().StartRace();
+		EngineHost.RunFor(0.5f);
+		UI.Pause();
+		EngineHost.RunFor(1f);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("00:00:500", RaceTimer.Instance.TimerText.text);
+		UI.Play();
+		EngineHost.RunFor(1f);
+		Assert.Equal("00:01:500", RaceTimer.Instance.TimerText.text);
+	}
+
+	[Fact]
+	public void NetworkRaceCarriesThePlayersPhotoOverTheRider()
+	{
+		Singletone<ST_GameServiceManager>.Instance.Connect();
+		MultiplayerGameController.InitMatchData(ServiceState.AddMatch("m1", "p2", "Bob", true));
+		Data.MultiplayerGame = true;
+		GamePlayController race = Race();
+		MultiplayerPlayerPhoto photo = UnityEngine.Object.FindObjectOfType<MultiplayerPlayerPhoto>();
+		Assert.Equal(ServiceState.LocalPlayerId, photo.AvatarImage.overrideSprite.name);
+		race.RegisterNewCheckpoint(new Vector3(5, 1, 0));
+		race.RestartLevel();
+		EngineHost.Frame();
+		Assert.Equal(new Vector3(5, 4.15f, 0), photo.transform.position);
+	}
+
+	[Fact]
+	public void EndedOffersAreGoneForGoodAndAdsComeBack()
+	{
+		Data.UnlockBike("nuker");
+		Data.CurrentOfferID = "fastmax_special_30";
+		Data.OfferStartDate = DateTime.Now.AddHours(-48);
+		Race().FinishRace();
+		Assert.Equal("-50%", UnityEngine.Object.FindObjectOfType<DiscountOfferPanel>().OfferSizeText.text);
+
+		Data.OfferStartDate = DateTime.Now.AddHours(-48);
+		Data.CurrentSessionRaces = 3;
+		string output = Captured(() => Race().FinishRace());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<DiscountOfferPanel>());
+		Assert.Contains("Interstitial ad: shown", output);
 	}
 }
 
