@@ -34,10 +34,7 @@ public static partial class Scenes
 		Transform ui = garage.transform;
 		garage.WelcomePanel = Part<WelcomePanelUI>("Welcome", ui);
 		garage.WelcomePanel.Panel = Panel("Panel", garage.WelcomePanel.transform, "Welcome to the garage");
-		garage.TopPanel = Part<TopPanelController>("TopPanel", ui);
-		garage.TopPanel.StoreButton = Panel("StoreButton", garage.TopPanel.transform, "Store");
-		garage.TopPanel.CoinsClickableZone = Make("Coins", garage.TopPanel.transform);
-		garage.TopPanel.gameObject.AddComponent<MoneyLabelUI>().MoneyText = Label("Money", garage.TopPanel.CoinsClickableZone.transform, "");
+		garage.TopPanel = TopPanel(ui);
 		garage.ButtonBack = Part<ButtonBackMenuController>("Back", ui);
 		garage.ButtonBack.BackButton = Panel("BackButton", garage.ButtonBack.transform, "Back", false);
 
@@ -66,6 +63,7 @@ public static partial class Scenes
 		GarageTVController tv = Part<GarageTVController>("TV", root.transform);
 		tv.Football = Panel("Football", tv.transform, "football");
 		tv.Lottery = Panel("Lottery", tv.transform, "lottery", false);
+		Wheel();
 
 		GameObject settingsObject = Make("Settings", ui);
 		settingsObject.AddComponent<Animation>();
@@ -73,6 +71,9 @@ public static partial class Scenes
 		settings.BackgroundFrame = Panel("Frame", settingsObject.transform, "Settings");
 		settings.CreditsButton = Panel("CreditsButton", settingsObject.transform, "Credits", false);
 		settings.Version = Panel("Version", settingsObject.transform, "v1.3", false);
+		settings.CreditsScroll = Part<ScrollRect>("CreditsScroll", settings.BackgroundFrame.transform);
+		settings.Credits = Label("Credits", settings.CreditsScroll.content, "Credits: thanks for playing!").gameObject;
+		settings.Credits.AddComponent<Animation>();
 		root.SetActive(true);
 	}
 
@@ -81,23 +82,25 @@ public static partial class Scenes
 	{
 		GameObject root = Make("MultiplayerMenu");
 		root.SetActive(false);
-		root.AddComponent<Animator>();
-		root.AddComponent<MultiplayerUIController>();
+		root.AddComponent<MultiplayerUIController>().MultiplayerAnimator = root.AddComponent<Animator>();
 		GameObject tabs = Make("Tabs", root.transform);
 		foreach (MultiplayerSections section in new[] { MultiplayerSections.NewGame, MultiplayerSections.Duels, MultiplayerSections.Friends })
 		{
 			MultiplayerCheckButton tab = Part<MultiplayerCheckButton>(section + "Tab", tabs.transform);
 			tab.Section = section;
 			tab.Label = Label("Label", tab.transform, section.ToString());
+			tab.CheckedSprite = Label("Checked", tab.transform, "checked").gameObject;
 		}
 		GameObject newGame = Section(root, MultiplayerSections.NewGame);
 		newGame.AddComponent<MultiplayerNewGame>();
 		Part<MultiplayerStatsPanel>("Stats", newGame.transform);
 		MultiplayerDuelList duels = Section(root, MultiplayerSections.Duels).AddComponent<MultiplayerDuelList>();
 		duels.WaitLabel = Panel("WaitLabel", duels.transform, "Loading duels...");
+		duels.DuelsListSlider = ListSlider(duels.transform);
 		MultiplayerFriendsList friends = Section(root, MultiplayerSections.Friends).AddComponent<MultiplayerFriendsList>();
 		friends.WaitLabel = Panel("WaitLabel", friends.transform, "Loading friends...");
 		friends.FriendsButton = Panel("FriendsButton", friends.transform, "Invite your friends");
+		friends.FriendsListSlider = ListSlider(friends.transform);
 		Section(root, MultiplayerSections.PotPanel).AddComponent<MultiplayerPotWindow>();
 		root.SetActive(true);
 		return root;
@@ -109,6 +112,28 @@ public static partial class Scenes
 		go.AddComponent<MultiplayerSectionUI>().Section = section;
 		go.SetActive(section == MultiplayerSections.NewGame);
 		return go;
+	}
+
+	/// <summary>A list's slider: the garage camera, a Min marker above a Max marker, a handle at Min and a fill.</summary>
+	static MyVerticalSlider ListSlider(Transform list)
+	{
+		MyVerticalSlider slider = Part<MyVerticalSlider>("Slider", list);
+		slider.Cam = Camera.main;
+		slider.Min = Marker("Min", slider.transform, 0, 2);
+		slider.Max = Marker("Max", slider.transform, 0, -2);
+		slider.Handler = Marker("Handle", slider.transform, 0, 2);
+		slider.BGFill = Marker("Fill", slider.transform, 0, 0);
+		return slider;
+	}
+
+	/// <summary>The top panel of the garage and the map: the coins and the store button.</summary>
+	static TopPanelController TopPanel(Transform parent)
+	{
+		TopPanelController top = Part<TopPanelController>("TopPanel", parent);
+		top.StoreButton = Panel("StoreButton", top.transform, "Store");
+		top.CoinsClickableZone = Make("Coins", top.transform);
+		top.gameObject.AddComponent<MoneyLabelUI>().MoneyText = Label("Money", top.CoinsClickableZone.transform, "");
+		return top;
 	}
 
 	/// <summary>The prize wheel: eight sectors of 45 degrees with their values, and a spin curve that slows down.</summary>

@@ -33,6 +33,7 @@ public static partial class Scenes
 		map.mapSectorPlaceholder = (RectTransform)Make("Sector", map.mainCanvas).transform;
 		map.animsPanel = (RectTransform)Make("Animations", map.mainCanvas).transform;
 		map.BackButton = Panel("BackButton", map.mainCanvas, "Back");
+		TopPanel(map.mainCanvas);
 
 		MapTrackInfoUIController info = map.trackInfoPanel = Part<MapTrackInfoUIController>("TrackInfo", map.mainCanvas);
 		info.TrackName = Label("TrackName", info.transform, "");

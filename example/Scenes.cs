@@ -11,6 +11,7 @@ public static partial class Scenes
 
 	public static void Register()
 	{
+		EngineHost.RegisterScene("Widgets", Widgets);
 		EngineHost.RegisterScene("Garage", Garage);
 		EngineHost.RegisterScene("TrackBlocks", () => { });
 		EngineHost.RegisterPrefab("Prefabs/PopUp", PopUpPrefab);

@@ -66,7 +66,7 @@ public static partial class Scenes
 		ui.MenuFader.To = new Color(0, 0, 0, 0.6f);
 		ui.GameMenu = Panel("GameMenu", t, "Paused", false);
 		ui.WinScreen = Panel("WinScreen", t, "Finish!", false);
-		ui.WinScreen.AddComponent<NewWinScreen>();
+		ui.WinScreen.AddComponent<NewWinScreen>().RatePanel = Panel("RatePanel", ui.WinScreen.transform, "Rate the game", false);
 		ui.DailyWinScreen = Panel("DailyWinScreen", t, null, false);
 		ui.DailyWinScreen.AddComponent<DailyWinScreen>();
 		ui.MultiplayerWinScreen = Panel("MultiplayerWinScreen", t, null, false);
@@ -101,6 +101,7 @@ public static partial class Scenes
 		ui.InGameEffortsIndicator.SetActive(false);
 		ui.MultiplayerEffortsIndicator = Make("MultiplayerEffortsIndicator", t);
 		ui.MultiplayerEffortsText = Label("Efforts", ui.MultiplayerEffortsIndicator.transform, "");
+		ui.MultiplayerEffortsIndicator.AddComponent<MultiplayerInGameEffortsChecker>().EffortsCounter = ui.MultiplayerEffortsText;
 		ui.Go = Element("Gas", t, "Gas");
 		ui.BreakButton = Element("Brake", t, "Brake");
 		ui.BreakGyro = Panel("BrakeGyro", t, "Brake", false);
