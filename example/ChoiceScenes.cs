@@ -8,16 +8,16 @@ public static partial class Scenes
 {
 	static void TrackBlocks()
 	{
-		GameObject root = Make("TrackBlocks");
-		root.SetActive(false);
-		TrackBlocksUIController blocks = root.AddComponent<TrackBlocksUIController>();
-		foreach (TrackBlockTemplate block in TrackBlocksConfig.Instance.BlocksList)
+		Built("TrackBlocks", root =>
 		{
-			string id = block.Id;
-			blocks.BlockLabels.Add(ButtonRow(id, root.transform, () => blocks.BlockButtonClick(id)));
-		}
-		ButtonRow("BackButton", root.transform, blocks.ButtonBackClick).text = "Back";
-		root.SetActive(true);
+			TrackBlocksUIController blocks = root.AddComponent<TrackBlocksUIController>();
+			foreach (TrackBlockTemplate block in TrackBlocksConfig.Instance.BlocksList)
+			{
+				string id = block.Id;
+				blocks.BlockLabels.Add(ButtonRow(id, root.transform, () => blocks.BlockButtonClick(id)));
+			}
+			ButtonRow("BackButton", root.transform, blocks.ButtonBackClick).text = "Back";
+		});
 	}
 
 	static void BikeRows(ChooseBikeController choose)

@@ -28,6 +28,16 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A root that stays hidden while fill gives it its parts and scene values (so they wake with them), then shows.</summary>
+	static GameObject Built(string name, System.Action<GameObject> fill)
+	{
+		GameObject root = Make(name);
+		root.SetActive(false);
+		fill(root);
+		root.SetActive(true);
+		return root;
+	}
+
 	public static Text Label(string name, Transform parent, string text)
 	{
 		Text t = Make(name, parent).AddComponent<Text>();
@@ -55,26 +65,25 @@ public static partial class Scenes
 	/// <summary>The pop-up view: its contents and the one-, two-, three- and Facebook two-button layouts.</summary>
 	static GameObject PopUpPrefab()
 	{
-		GameObject root = Make("PopUp");
-		root.SetActive(false);
-		GameObject view = Make("View", root.transform);
-		PopUpUI ui = view.AddComponent<PopUpUI>();
-		ui.Content1Img = Make("Image", Make("Content1", view.transform).transform).AddComponent<Image>();
-		ui.Content1 = (RectTransform)ui.Content1Img.transform.parent;
-		ui.Content1Title = Label("Title", ui.Content1, "");
-		ui.Content1Text = Label("Text", ui.Content1, "");
-		ui.Content2Img = Make("Reward", ui.Content1).AddComponent<Image>();
-		ui.Content2 = (RectTransform)Make("Content2", view.transform).transform;
-		ui.Content2Title = Label("Title", ui.Content2, "");
-		ui.Content2Text = Label("Text", ui.Content2, "");
-		ui.NoteText = Label("Note", view.transform, "");
-		ui.Note = ui.NoteText.gameObject;
-		ui.Button1 = Layout(view, "Buttons1", ui.Buttons1List, PopUpResults.CLOSE);
-		ui.Button2 = Layout(view, "Buttons2", ui.Buttons2List, PopUpResults.YES, PopUpResults.NO);
-		ui.Button3 = Layout(view, "Buttons3", ui.Buttons3List, PopUpResults.YES, PopUpResults.NO, PopUpResults.CLOSE);
-		ui.Button2Facebook = Layout(view, "Buttons2Facebook", ui.Buttons2FacebookList, PopUpResults.NO, PopUpResults.CLOSE);
-		root.SetActive(true);
-		return root;
+		return Built("PopUp", root =>
+		{
+			GameObject view = Make("View", root.transform);
+			PopUpUI ui = view.AddComponent<PopUpUI>();
+			ui.Content1Img = Make("Image", Make("Content1", view.transform).transform).AddComponent<Image>();
+			ui.Content1 = (RectTransform)ui.Content1Img.transform.parent;
+			ui.Content1Title = Label("Title", ui.Content1, "");
+			ui.Content1Text = Label("Text", ui.Content1, "");
+			ui.Content2Img = Make("Reward", ui.Content1).AddComponent<Image>();
+			ui.Content2 = (RectTransform)Make("Content2", view.transform).transform;
+			ui.Content2Title = Label("Title", ui.Content2, "");
+			ui.Content2Text = Label("Text", ui.Content2, "");
+			ui.NoteText = Label("Note", view.transform, "");
+			ui.Note = ui.NoteText.gameObject;
+			ui.Button1 = Layout(view, "Buttons1", ui.Buttons1List, PopUpResults.CLOSE);
+			ui.Button2 = Layout(view, "Buttons2", ui.Buttons2List, PopUpResults.YES, PopUpResults.NO);
+			ui.Button3 = Layout(view, "Buttons3", ui.Buttons3List, PopUpResults.YES, PopUpResults.NO, PopUpResults.CLOSE);
+			ui.Button2Facebook = Layout(view, "Buttons2Facebook", ui.Buttons2FacebookList, PopUpResults.NO, PopUpResults.CLOSE);
+		});
 	}
 
 	/// <summary>A row of pop-up buttons; each one's click hands its code to PopUpUI.ButtonClick.</summary>

@@ -37,6 +37,14 @@ public abstract class EngineTest
 
 	protected static PlayerData Data { get { return Singletone<PlayerData>.Instance; } }
 
+	/// <summary>Loads the Garage as a later load of the run (the services were started by the first), or as the first.</summary>
+	protected static void LoadGarage(bool firstOfRun = false)
+	{
+		typeof(GarageUIController).GetField("IsFirstGarageSceneLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, firstOfRun);
+		EngineHost.LoadScene("Garage");
+		EngineHost.Frame();
+	}
+
 	/// <summary>The pop-up view while a pop-up is up, else null.</summary>
 	protected static PopUpUI ShownPopUp()
 	{

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -6,13 +5,6 @@ public class GarageChoiceTests : EngineTest
 {
 	static GarageUIController Garage { get { return GarageUIController.Instance; } }
 	static ChooseBikeController Bikes { get { return ChooseBikeController.Instance; } }
-
-	static void LoadGarage(bool firstOfRun = false)
-	{
-		typeof(GarageUIController).GetField("IsFirstGarageSceneLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, firstOfRun);
-		EngineHost.LoadScene("Garage");
-		EngineHost.Frame();
-	}
 
 	static string Row(string id)
 	{

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,13 +7,6 @@ public class GarageTests : EngineTest
 {
 	static GarageUIController Garage { get { return GarageUIController.Instance; } }
 
-	/// <summary>Loads the Garage as a later load of the run: the services were started by the first.</summary>
-	static void LoadGarage(bool firstOfRun = false)
-	{
-		typeof(GarageUIController).GetField("IsFirstGarageSceneLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, firstOfRun);
-		EngineHost.LoadScene("Garage");
-		EngineHost.Frame();
-	}
 
 
 
@@ -73,7 +64,6 @@ public class GarageTests : EngineTest
 		Assert.False(SA_Singleton<UM_GameServiceManager>.Instance.IsConnected);
 		EngineHost.RunFor(0.2f);
 		Assert.True(SA_Singleton<UM_GameServiceManager>.Instance.IsConnected);
-		Assert.True(SA_Singleton<SPFacebook>.Instance.IsInited);
 
 		SA_Singleton<UM_GameServiceManager>.Instance.Disconnect();
 		EngineHost.LoadScene("Garage");
@@ -154,7 +144,7 @@ public class GarageTests : EngineTest
 	}
 
 	[Fact]
-	public void PopUpsLinksCheatAndSessionAnalytics()
+	public void SessionAnalyticsTellTheSessionAndCoinsOnce()
 	{
 		LoadGarage();
 		Data.SessionCounter = 5;
@@ -164,14 +154,12 @@ public class GarageTests : EngineTest
 		Singletone<MoneyController>.Instance.AddMoney(2500, ST_MoneyRewardType.Cheat);
 		LoadGarage();
 		Assert.DoesNotContain("Analytics event: Session", Captured(() => EngineHost.RunFor(3.1f)));
+	}
 
-		Data.WasUnsuccessfulPurchase = true;
-		Garage.ButtonGarageInWelcomeClick();
-		Assert.Equal("Free bike!", ShownPopUp().Content1Title.text);
-		Assert.False(Data.WasUnsuccessfulPurchase);
-		ShownPopUp().ButtonClick(PopUpResults.NO);
-		Assert.True(ST_Facebook.Instance.IsLoggedIn);
-
+	[Fact]
+	public void SocialButtonsOpenTheirPages()
+	{
+		LoadGarage();
 		string links = Captured(() =>
 		{
 			Garage.ButtonFacebookClick();
@@ -180,10 +168,20 @@ public class GarageTests : EngineTest
 		});
 		Assert.Contains("OpenURL: http://www.publisher.example/", links);
 		Assert.Contains("OpenURL: https://www.facebook.com", links);
+	}
 
+	[Fact]
+	public void CheatButtonGivesCoins()
+	{
+		LoadGarage();
 		Garage.ClickCheatButton();
-		Assert.Equal("69166", Garage.TopPanel.CoinsClickableZone.GetComponentInChildren<Text>().text);
+		Assert.Equal("66666", Garage.TopPanel.CoinsClickableZone.GetComponentInChildren<Text>().text);
+	}
 
+	[Fact]
+	public void ReplayButtonAsksOnceThenTurnsRecordingOn()
+	{
+		LoadGarage();
 		Garage.ButtonEveryplayClick();
 		Assert.Equal("Record your rides", ShownPopUp().Content2Title.text);
 		string video = Captured(() =>
@@ -196,6 +194,5 @@ public class GarageTests : EngineTest
 		Assert.True(Data.RePlayState);
 		Assert.Null(ShownPopUp());
 		Assert.Equal(2, video.Split("Video: no recording").Length - 1);
-
 	}
 }

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,8 +11,7 @@ public class MultiplayerTests : EngineTest
 	/// <summary>A later Garage of the run, the service connected or not, and the multiplayer menu up.</summary>
 	static MultiplayerUIController OpenMenu(bool connected = true)
 	{
-		typeof(GarageUIController).GetField("IsFirstGarageSceneLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		EngineHost.LoadScene("Garage");
+		LoadGarage();
 		if (connected) Singletone<ST_GameServiceManager>.Instance.Connect();
 		MultiplayerUIController menu = MultiplayerUIController.Instance;
 		EngineHost.Frames(2);
@@ -76,12 +73,9 @@ public class MultiplayerTests : EngineTest
 
 		newGame.ButtonInviteHandler();
 		Assert.True(ST_Facebook.Instance.IsLoggedIn);
-		TextWriter old = Console.Out;
-		var output = new StringWriter();
-		Console.SetOut(output);
-		try { newGame.ButtonInviteHandler(); } finally { Console.SetOut(old); }
-		Assert.Contains("Facebook app request: Come ride with me!", output.ToString());
-		Assert.Contains("Analytics event: MultiplayerInvite", output.ToString());
+		string output = Captured(newGame.ButtonInviteHandler);
+		Assert.Contains("Facebook app request: Come ride with me!", output);
+		Assert.Contains("Analytics event: MultiplayerInvite", output);
 	}
 
 	[Fact]

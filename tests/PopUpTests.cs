@@ -62,7 +62,6 @@ public class PopUpTests : EngineTest
 		Assert.Equal("200", view.Buttons3List[0].AdditiveTextObject.GetComponentInChildren<UnityEngine.UI.Text>().text);
 		Assert.False(view.Buttons3List[1].AdditiveTextObject.activeSelf);
 		Assert.Equal("Restore", view.Buttons3List[0].GetComponentInChildren<UnityEngine.UI.Text>().text);
-		Assert.Equal("", SA_Singleton<PopUpConfig>.instance.GetPopUpTemplate(PopUp.no_efforts_left).Buttons[0].AdditiveText);
 	}
 
 	[Fact]

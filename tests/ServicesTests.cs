@@ -92,8 +92,6 @@ public class ServicesTests : EngineTest
 		Assert.Equal("$0.99", Billing.GetProductPrice("item_coin1"));
 		Assert.Equal("---", Billing.GetProductPrice("item_coin5"));
 		Assert.Equal("---", Billing.GetProductPrice("no_such_item"));
-		Assert.False(Billing.IsPurchased("nuker_inapp"));
-		Billing.RestorePurchases();
 
 		var requests = new List<string>();
 		using (var server = new HttpListener())

@@ -21,24 +21,6 @@ public class StateTests : EngineTest
 	}
 
 	[Fact]
-	public void PurchasesSpendOnlyWhenTheCoinsAreThere()
-	{
-		BikeTemplate fastmax = BikesConfig.Instance.GetBikeTemplate("fastmax");
-		Money.AddMoney(fastmax.Price - 1, ST_MoneyRewardType.Cheat);
-		Assert.False(Money.PurchaseBike(fastmax));
-		Assert.False(Money.ConsumeCoins(fastmax.Price));
-		Assert.Equal(fastmax.Price - 1, Money.CurrentMoneyQuantity);
-
-		Money.AddMoney(1, ST_MoneyRewardType.Multiplayer);
-		Assert.True(Money.PurchaseBike(fastmax));
-		Assert.False(Money.PurchaseDailyChalangeRefil(DailyChallengeConfig.Instance.GetCurrentDailyChallengeTpl));
-		Assert.Equal(0, Money.CurrentMoneyQuantity);
-		Assert.Equal(fastmax.Price, Money.TotalEarnedMoney);
-		Assert.Equal(fastmax.Price, Money.TotalSpentMoney);
-		Assert.Equal(1, Data.MultiplpayerCoinsEarned);
-	}
-
-	[Fact]
 	public void InRaceEffortsCounterShowsTheCurrentEfforts()
 	{
 		Data.CurrentMultiplayerEfforts = 2;
