@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,16 +10,21 @@ public class Singletone<T> : MonoBehaviour where T : MonoBehaviour
 
 	public static T Instance
 	{
-		get
+		get { return Find (() => new GameObject (typeof(T).Name).AddComponent<T> ()); }
+	}
+
+	/// <summary>
+	/// The instance kept, else the component found in the scene, else the one create makes.
+	/// </summary>
+	public static T Find (Func<T> create)
+	{
+		if (_instance == null)
 		{
+			_instance = FindObjectOfType<T> ();
 			if (_instance == null)
-			{
-				_instance = FindObjectOfType<T> ();
-				if (_instance == null)
-					_instance = new GameObject (typeof(T).Name).AddComponent<T> ();
-			}
-			return _instance;
+				_instance = create ();
 		}
+		return _instance;
 	}
 
 	public static bool HasInstance

@@ -6,27 +6,13 @@ using UnityEngine;
 /// </summary>
 public class SingletonePrefab<T> : MonoBehaviour where T : MonoBehaviour
 {
-	private static T _instance;
-
 	public static T Instance
 	{
-		get
-		{
-			if (_instance == null)
-			{
-				_instance = FindObjectOfType<T> ();
-				if (_instance == null)
-				{
-					GameObject go = Instantiate (Resources.Load ("Prefabs/" + typeof(T).Name)) as GameObject;
-					_instance = go.GetComponentInChildren<T> (true);
-				}
-			}
-			return _instance;
-		}
+		get { return Singletone<T>.Find (() => (Instantiate (Resources.Load ("Prefabs/" + typeof(T).Name)) as GameObject).GetComponentInChildren<T> (true)); }
 	}
 
 	public static bool HasInstance
 	{
-		get { return _instance != null || FindObjectOfType<T> () != null; }
+		get { return Singletone<T>.HasInstance; }
 	}
 }
