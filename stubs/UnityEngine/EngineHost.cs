@@ -19,7 +19,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static string pendingScene;
 		static float fixedAccumulator;
@@ -33,16 +32,11 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public float due;
-			public float repeat;
 		}
 
 		public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
 
 		public static void RegisterPrefab(string path, Func<GameObject> builder) { prefabs[path] = builder; }
-
-		public static bool HasPrefab(string path) { return prefabs.ContainsKey(path); }
-
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
 		/// <summary>Drops every object, the scene, the timers and the time itself; registrations stay.</summary>
 		public static void Reset()
@@ -51,7 +45,6 @@ namespace UnityEngine
 			roots.Clear();
 			invokes.Clear();
 			coroutines.Clear();
-			delayedDestroys.Clear();
 			pendingScene = null;
 			SceneName = string.Empty;
 			FrameCount = 0;
@@ -117,7 +110,7 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(inv) || Time.time < inv.due - 0.00001f) continue;
 				if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-				if (inv.repeat > 0f) inv.due += inv.repeat; else invokes.Remove(inv);
+				invokes.Remove(inv);
 				Call(inv.target, inv.method, true);
 			}
 
@@ -127,16 +120,9 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (co.done || co.owner.destroyed) { coroutines.Remove(co); continue; }
-				if (co.lastStep == FrameCount || (co.waitFor != null && !co.waitFor.done)) continue;
-				if (Time.time < co.waitUntil - 0.00001f) continue;
+				if (co.lastStep == FrameCount) continue;
 				Step(co);
 			}
-
-			foreach (MonoBehaviour mb in Behaviours())
-				if (mb.started && mb.isActiveAndEnabled) Message(mb, "LateUpdate");
-
-			foreach (var d in delayedDestroys.ToArray())
-				if (Time.time >= d.Key) { delayedDestroys.Remove(d); DestroyNow(d.Value); }
 
 			if (pendingScene != null && !scenes.ContainsKey(pendingScene))
 			{
@@ -176,9 +162,6 @@ namespace UnityEngine
 						if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
 				}
 		}
-
-		/// <summary>Root objects of the scene, in order.</summary>
-		public static IReadOnlyList<GameObject> Roots { get { return roots.ToArray(); } }
 
 		public static string PathOf(GameObject go)
 		{
@@ -260,8 +243,6 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
-		internal static void DestroyLater(Object obj, float t) { delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj)); }
-
 		/// <summary>A blank stand-in for each unassigned inspector reference, as a scene would have held it.</summary>
 		static void FillPlaceholders(MonoBehaviour mb)
 		{
@@ -331,17 +312,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string method, float time)
 		{
-			invokes.Add(new Invocation { target = mb, method = method, due = Time.time + time, repeat = repeat });
+			invokes.Add(new Invocation { target = mb, method = method, due = Time.time + time });
 		}
-
-		internal static void CancelInvoke(MonoBehaviour mb, string method)
-		{
-			invokes.RemoveAll(i => i.target == mb && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Any(i => i.target == mb && i.method == method); }
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
@@ -352,25 +326,19 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
-
 		internal static void StopCoroutines(MonoBehaviour mb)
 		{
-			foreach (Coroutine co in coroutines.Where(c => c.owner == mb).ToArray()) StopCoroutine(co);
+			foreach (Coroutine co in coroutines.Where(c => c.owner == mb).ToArray()) { co.done = true; coroutines.Remove(co); }
 		}
 
 		static void Step(Coroutine co)
 		{
-			co.waitFor = null;
 			co.lastStep = FrameCount;
 			while (co.stack.Count > 0)
 			{
 				IEnumerator top = co.stack.Peek();
 				if (!top.MoveNext()) { co.stack.Pop(); continue; }
-				object y = top.Current;
-				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-				if (y is WaitForSeconds w) co.waitUntil = Time.time + w.seconds;
-				else if (y is Coroutine other) co.waitFor = other;
+				if (top.Current is IEnumerator nested) { co.stack.Push(nested); continue; }
 				return;
 			}
 			co.done = true;

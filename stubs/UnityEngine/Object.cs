@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -30,18 +29,9 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-		public int GetInstanceID() { return GetHashCode(); }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { EngineHost.DestroyNow(obj); }
-
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0f) EngineHost.DestroyNow(obj); else EngineHost.DestroyLater(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -59,16 +49,6 @@ namespace UnityEngine
 			made.builder = go.builder;
 			if (original is Component c) return made.GetComponent(c.GetType());
 			return made;
-		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
-			go.transform.position = position;
-			return o;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -92,7 +72,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public bool CompareTag(string t) { return owner.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -119,40 +98,16 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-
-		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutine(routine); }
-
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal float waitUntil;
-		internal Coroutine waitFor;
 		internal bool done;
 		internal int lastStep;
-	}
-
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }
