@@ -15,10 +15,7 @@ namespace UnityEngine
 		internal bool isAsset;
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public Transform transform { get; private set; }
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, true) { }
 
@@ -88,8 +85,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		/// <summary>An active object by name, or by a path of names separated by '/'.</summary>
 		public static GameObject Find(string name)
 		{
@@ -98,20 +93,6 @@ namespace UnityEngine
 					if (go.activeInHierarchy && (go.name == name || EngineHost.PathOf(go).EndsWith("/" + name) || EngineHost.PathOf(go) == name))
 						return go;
 			return null;
-		}
-
-		public static GameObject FindWithTag(string t)
-		{
-			foreach (GameObject root in EngineHost.roots.ToArray())
-				foreach (GameObject go in EngineHost.Walk(root))
-					if (go.activeInHierarchy && go.tag == t) return go;
-			return null;
-		}
-
-		public void SendMessage(string methodName)
-		{
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour mb) EngineHost.Message(mb, methodName);
 		}
 	}
 
@@ -139,22 +120,9 @@ namespace UnityEngine
 			set { _euler = new Vector3(Mathf.Repeat(value.x, 360f), Mathf.Repeat(value.y, 360f), Mathf.Repeat(value.z, 360f)); }
 		}
 
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-
-		public Quaternion rotation { get { return Quaternion.Euler(_euler); } set { eulerAngles = value.eulerAngles; } }
-
-		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
-
-		public Vector3 lossyScale
-		{
-			get { Vector3 s = parentT == null ? Vector3.one : parentT.lossyScale; return Vector3.Scale(s, localScale); }
-		}
-
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -177,11 +145,7 @@ namespace UnityEngine
 			else if (was && !now) EngineHost.Deactivate(gameObject);
 		}
 
-		public void SetAsLastSibling() { List<Transform> list = Siblings(); if (list != null) { list.Remove(this); list.Add(this); } else { EngineHost.roots.Remove(gameObject); EngineHost.roots.Add(gameObject); } }
-
-		public void SetAsFirstSibling() { List<Transform> list = Siblings(); if (list != null) { list.Remove(this); list.Insert(0, this); } }
-
-		private List<Transform> Siblings() { return parentT?.children; }
+		public void SetAsLastSibling() { List<Transform> list = parentT?.children; if (list != null) { list.Remove(this); list.Add(this); } else { EngineHost.roots.Remove(gameObject); EngineHost.roots.Add(gameObject); } }
 
 		public Transform Find(string n)
 		{
@@ -195,10 +159,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public void Translate(Vector3 v) { position += v; }
-
-		public void Rotate(Vector3 euler) { eulerAngles = eulerAngles + euler; }
-
 		public IEnumerator<Transform> GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -208,9 +168,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchoredPosition
 		{
@@ -218,6 +175,6 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
 	}
 }
