@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5f;
 		public float depth;
-		public bool orthographic = true;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -41,15 +40,11 @@ namespace UnityEngine
 		public LightShadows shadows = LightShadows.None;
 	}
 
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8 }
 
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
-		public bool isKinematic;
-		public bool useGravity = true;
-		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints;
 	}
 
@@ -60,23 +55,12 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void Play(string state) { parameters["state"] = state; }
-	}
-
-	public class AnimationClip : Object
-	{
-		public float length;
 	}
 
 	public class AnimationState
 	{
-		public string name;
 		public float speed = 1f;
 		public float normalizedTime;
-		public float time;
 		public float length;
 	}
 
@@ -84,7 +68,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public AnimationClip clip;
 		public string lastPlayed;
 
 		public AnimationState this[string clipName]
@@ -92,13 +75,11 @@ namespace UnityEngine
 			get
 			{
 				if (!states.TryGetValue(clipName, out AnimationState s))
-					states[clipName] = s = new AnimationState { name = clipName };
+					states[clipName] = s = new AnimationState();
 				return s;
 			}
 		}
 
-		public bool isPlaying { get { return false; } }
-		public bool IsPlaying(string clipName) { return false; }
 		public bool Play() { return Play(name); }
 
 		/// <summary>Clips are blank: the clip ends at once, and a line says what would play.</summary>
@@ -108,27 +89,16 @@ namespace UnityEngine
 			this[clipName].normalizedTime = this[clipName].speed < 0 ? 0f : 1f;
 			Console.WriteLine("animation " + EngineHost.PathOf(gameObject) + ": " + clipName + (this[clipName].speed < 0 ? " backward" : ""));
 			return true;
-		}
-		public void Stop() { }
-	}
+		}	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public class Shader : Object
@@ -136,10 +106,7 @@ namespace UnityEngine
 		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
-	public class Material : Object
-	{
-		public Shader shader;
-	}
+	public class Material : Object { }
 
 	public class Texture2D : Object
 	{
@@ -153,11 +120,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Rect rect { get; private set; } = new Rect(0, 0, 100, 100);
-		public Texture2D texture { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { rect = rect, texture = texture, name = texture != null ? texture.name : string.Empty };
+			return new Sprite { rect = rect, name = texture != null ? texture.name : string.Empty };
 		}
 	}
 }
