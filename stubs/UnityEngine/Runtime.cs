@@ -1,5 +1,5 @@
 // Stand-in for Unity's runtime services: Time, Input, Screen, Application, Debug, Resources,
-// PlayerPrefs and the inspector attributes. The host sets the pointer and the prefs file.
+// PlayerPrefs and the inspector attribute HideInInspector. The host sets the pointer and the prefs file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,10 +14,8 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get { return EngineHost.FrameCount; } }
 
 		internal static void Advance(float frame)
 		{
@@ -47,7 +45,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 720;
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
 
 	public static class Application
 	{
@@ -60,8 +58,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name); }
 
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-
-		public static void Quit() { Console.WriteLine("Application.Quit"); }
 	}
 
 	public static class Debug
@@ -74,7 +70,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; } = string.Empty;
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public static class Resources
@@ -149,8 +144,6 @@ namespace UnityEngine
 		internal static void Reset() { values.Clear(); file = null; }
 
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 
 		public static int GetInt(string key, int def = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : def; }
 		public static float GetFloat(string key, float def = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : def; }
@@ -171,13 +164,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }

@@ -5,13 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+	/// <summary>A button's click: nothing presses a stand-in Button (the host's `call` runs the handler), so nothing is kept.</summary>
 	public class UnityEvent
 	{
-		readonly List<Action> listeners = new List<Action>();
-		public void AddListener(Action a) { listeners.Add(a); }
-		public void RemoveListener(Action a) { listeners.Remove(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
+		public void AddListener(Action a) { }
 	}
 
 	public class UnityEvent<T>
@@ -19,7 +16,6 @@ namespace UnityEngine.Events
 		readonly List<Action<T>> listeners = new List<Action<T>>();
 		public void AddListener(Action<T> a) { listeners.Add(a); }
 		public void RemoveListener(Action<T> a) { listeners.Remove(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T arg) { foreach (Action<T> a in listeners.ToArray()) a(arg); }
 	}
 }
@@ -45,12 +41,10 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public Sprite overrideSprite;
-		public float fillAmount = 1f;
 	}
 
 	public class Button : Behaviour
 	{
-		public bool interactable = true;
 		public UnityEvent onClick = new UnityEvent();
 	}
 
@@ -82,18 +76,6 @@ namespace UnityEngine.UI
 		{
 			get { return normalized.y; }
 			set { if (normalized.y != value) { normalized.y = value; onValueChanged.Invoke(normalized); } }
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return normalized.x; }
-			set { if (normalized.x != value) { normalized.x = value; onValueChanged.Invoke(normalized); } }
-		}
-
-		public Vector2 normalizedPosition
-		{
-			get { return normalized; }
-			set { if (normalized != value) { normalized = value; onValueChanged.Invoke(normalized); } }
 		}
 	}
 }

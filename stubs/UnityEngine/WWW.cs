@@ -16,30 +16,24 @@ namespace UnityEngine
 		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
 	}
 
-	public class WWW : IEnumerator, IDisposable
+	public class WWW : IEnumerator
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task task;
 
-		public string url { get; private set; }
 		public string text { get; private set; } = string.Empty;
 		public string error { get; private set; }
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
-
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
-			task = Run(form);
+			task = Run(url, form);
 		}
 
-		async Task Run(WWWForm form)
+		async Task Run(string url, WWWForm form)
 		{
 			try
 			{
-				HttpResponseMessage response = form == null
-					? await client.GetAsync(url).ConfigureAwait(false)
-					: await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
+				HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
 				text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode) error = ((int)response.StatusCode) + " " + response.ReasonPhrase;
 			}
@@ -49,11 +43,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
-
 		object IEnumerator.Current { get { return null; } }
-		bool IEnumerator.MoveNext() { return !isDone; }
+		bool IEnumerator.MoveNext() { return !task.IsCompleted; }
 		void IEnumerator.Reset() { }
-		public void Dispose() { }
 	}
 }
