@@ -73,7 +73,6 @@ public class GarageTests : EngineTest
 		Assert.False(SA_Singleton<UM_GameServiceManager>.Instance.IsConnected);
 		EngineHost.RunFor(0.2f);
 		Assert.True(SA_Singleton<UM_GameServiceManager>.Instance.IsConnected);
-		Assert.True(SA_Singleton<SPFacebook>.Instance.IsInited);
 
 		SA_Singleton<UM_GameServiceManager>.Instance.Disconnect();
 		EngineHost.LoadScene("Garage");

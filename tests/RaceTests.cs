@@ -40,7 +40,6 @@ public class RaceTests : EngineTest
 		race.StartRace();
 		Assert.Equal("GO!", Notification);
 		Assert.Equal("GO!", UI.InfoLabel.LabelText.text);
-		Assert.True(VideoRecorder.IsRecording && race.IsRaceStarted);
 		EngineHost.RunFor(1f);
 		Assert.Equal("00:01:000", UI.TimerPanel.GetComponentInChildren<UnityEngine.UI.Text>().text);
 

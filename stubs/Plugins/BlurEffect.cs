@@ -5,6 +5,4 @@ using UnityEngine;
 public class BlurEffect : MonoBehaviour
 {
 	public Shader blurShader;
-	public int iterations = 3;
-	public float blurSpread = 0.6f;
 }

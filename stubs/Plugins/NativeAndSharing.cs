@@ -20,13 +20,10 @@ public static class AndroidSocialGate
 
 public class AndroidMessage
 {
-	public string title;
-	public string message;
-
 	public static AndroidMessage Create(string title, string message)
 	{
 		Console.WriteLine("Message: " + title + ": " + message);
-		return new AndroidMessage { title = title, message = message };
+		return new AndroidMessage();
 	}
 }
 

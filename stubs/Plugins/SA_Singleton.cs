@@ -25,6 +25,4 @@ public class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	}
 
 	public static T Instance { get { return instance; } }
-
-	public static bool HasInstance { get { return _instance != null || FindObjectOfType<T>() != null; } }
 }

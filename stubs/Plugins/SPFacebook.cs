@@ -5,14 +5,12 @@ using UnityEngine;
 
 public class SPFacebook : SA_Singleton<SPFacebook>
 {
-	public bool IsInited { get; private set; }
 	public bool IsLoggedIn { get; private set; }
 
-	public void Init() { IsInited = true; }
+	public void Init() { }
 
 	public void Login()
 	{
-		IsInited = true;
 		IsLoggedIn = true;
 		Console.WriteLine("Facebook: signed in");
 	}

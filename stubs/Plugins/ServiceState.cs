@@ -150,7 +150,6 @@ public static class ServiceState
 		return scores.TryGetValue(leaderboardId, out var board) && board.TryGetValue(playerId, out long s) ? s : (long?)null;
 	}
 
-	public static IReadOnlyList<string> Friends { get { return friends.ToArray(); } }
 	public static IReadOnlyList<UM_TBM_Match> Matches { get { return matches.ToArray(); } }
 	public static IReadOnlyList<UM_TBM_Invite> Invitations { get { return invitations.ToArray(); } }
 	public static IReadOnlyList<string> Achievements { get { return achievements.ToArray(); } }

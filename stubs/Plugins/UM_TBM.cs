@@ -40,8 +40,6 @@ public class UM_TBM_Participant
 	}
 
 	public void LoadSmallPhoto() { SmallPhotoLoaded?.Invoke(player != null ? player.SmallPhoto : null); }
-
-	public override string ToString() { return ParticipantId + " " + DisplayName + " (" + PlayerId + ")"; }
 }
 
 public class UM_TBM_Invite

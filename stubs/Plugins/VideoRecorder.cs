@@ -8,34 +8,32 @@ using System.Linq;
 
 public static class VideoRecorder
 {
-	static bool paused;
+	static bool recording;
 	static bool hasRecording;
 	static Dictionary<string, object> metadata = new Dictionary<string, object>();
 
 	public static bool IsSupported { get { return true; } }
-	public static bool IsRecording { get; private set; }
 
 	internal static void ResetStandIn()
 	{
-		IsRecording = paused = hasRecording = false;
+		recording = hasRecording = false;
 		metadata = new Dictionary<string, object>();
 	}
 
 	public static void StartRecording()
 	{
-		IsRecording = true;
-		paused = false;
+		recording = true;
 		metadata = new Dictionary<string, object>();
 	}
 
-	public static void PauseRecording() { if (IsRecording) paused = true; }
+	public static void PauseRecording() { }
 
-	public static void ResumeRecording() { paused = false; }
+	public static void ResumeRecording() { }
 
 	public static void StopRecording()
 	{
-		if (!IsRecording) return;
-		IsRecording = paused = false;
+		if (!recording) return;
+		recording = false;
 		hasRecording = true;
 	}
 

@@ -1,7 +1,6 @@
 // Stand-in for Unity's value types and math helpers: Vector2, Vector3, Rect, Color, Mathf, Random,
 // AnimationCurve with Keyframe.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
