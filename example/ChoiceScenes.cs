@@ -1,8 +1,6 @@
-// The block choice (the TrackBlocks scene) and the bike choice's rows in the Garage: a row with a
-// button for each block and each bike, wired to its handler with its id, as the scenes hold them.
-using System;
+// The block choice (the TrackBlocks scene) and the bike choice's rows in the Garage: a row named by
+// its block's or bike's id, whose button is the controller's handler with that id (see README).
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -12,27 +10,14 @@ public static partial class Scenes
 		{
 			TrackBlocksUIController blocks = root.AddComponent<TrackBlocksUIController>();
 			foreach (TrackBlockTemplate block in TrackBlocksConfig.Instance.BlocksList)
-			{
-				string id = block.Id;
-				blocks.BlockLabels.Add(ButtonRow(id, root.transform, () => blocks.BlockButtonClick(id)));
-			}
-			ButtonRow("BackButton", root.transform, blocks.ButtonBackClick).text = "Back";
+				blocks.BlockLabels.Add(Label(block.Id, root.transform, ""));
+			Panel("BackButton", root.transform, "Back");
 		});
 	}
 
 	static void BikeRows(ChooseBikeController choose)
 	{
 		foreach (BikeTemplate bike in BikesConfig.Instance.BikesList)
-		{
-			string id = bike.Id;
-			choose.BikeLabels.Add(ButtonRow(id, choose.ChooseBikeUI.transform, () => choose.BikeButtonClick(id)));
-		}
-	}
-
-	static Text ButtonRow(string name, Transform parent, Action click)
-	{
-		Text row = Label(name, parent, "");
-		row.gameObject.AddComponent<Button>().onClick.AddListener(click);
-		return row;
+			choose.BikeLabels.Add(Label(bike.Id, choose.ChooseBikeUI.transform, ""));
 	}
 }

@@ -86,11 +86,10 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A row of pop-up buttons; each one's click hands its code to PopUpUI.ButtonClick.</summary>
+	/// <summary>A row of pop-up buttons, one for each code in the order they answer it (`call PopUpUI.ButtonClick CODE`).</summary>
 	static RectTransform Layout(GameObject view, string name, System.Collections.Generic.List<PopUpButtonUI> list, params int[] codes)
 	{
 		GameObject row = Make(name, view.transform);
-		PopUpUI ui = view.GetComponent<PopUpUI>();
 		for (int i = 0; i < codes.Length; i++)
 		{
 			GameObject b = Make("Button" + (i + 1), row.transform);
@@ -100,8 +99,6 @@ public static partial class Scenes
 			button.AdditiveTextObject = Make("Additive", b.transform);
 			Label("Text", button.AdditiveTextObject.transform, "");
 			button.GlowAnimation = Make("Glow", b.transform);
-			int code = codes[i];
-			b.AddComponent<Button>().onClick.AddListener(() => ui.ButtonClick(code));
 			list.Add(button);
 		}
 		return (RectTransform)row.transform;

@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	/// <summary>A button's click: nothing presses a stand-in Button (the host's `call` runs the handler), so nothing is kept.</summary>
-	public class UnityEvent
-	{
-		public void AddListener(Action a) { }
-	}
-
 	public class UnityEvent<T>
 	{
 		readonly List<Action<T>> listeners = new List<Action<T>>();
@@ -45,7 +39,6 @@ namespace UnityEngine.UI
 
 	public class Button : Behaviour
 	{
-		public UnityEvent onClick = new UnityEvent();
 	}
 
 	public class ScrollRect : Behaviour
