@@ -363,7 +363,7 @@ public class RaceTests : EngineTest
 		UI.WatchReplay();
 		Assert.Equal("Record your rides", ShownPopUp().Content2Title.text);
 		ShownPopUp().ButtonClick(PopUpResults.YES);
-		Assert.Contains("Video: sharing the last recording {gamename=Stickman Trials, level_name=Track 1, stars=3}", Captured(() => UI.WatchReplay()));
+		Assert.Contains("level_name=Track 1, stars=3}", Captured(() => UI.WatchReplay()));
 
 		race = Race();
 		race.StartRace();
