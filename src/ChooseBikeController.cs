@@ -47,7 +47,6 @@ public class ChooseBikeController : Singletone<ChooseBikeController>
 			Singletone<ST_BillingManager>.Instance.Purchase (bike.ProductId);
 		else
 			Singletone<UnlockController>.Instance.PurchaseBike (bike);
-		UpdateBikeLabels ();
 	}
 
 	private void HandleBikeUnlocked (BikeTemplate bike)

@@ -54,6 +54,14 @@ public class PlayerData : Singletone<PlayerData>
 		string s = PlayerPrefs.GetString (key, string.Empty);
 		return new List<string> (s.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
 	}
+
+	private static void AddToList (string key, string value)
+	{
+		List<string> list = GetList (key);
+		if (!list.Contains (value))
+			list.Add (value);
+		PlayerPrefs.SetString (key, string.Join (",", list.ToArray ()));
+	}
 	#endregion
 
 	#region Garage
@@ -231,10 +239,7 @@ public class PlayerData : Singletone<PlayerData>
 
 	public void AddOfferToEndedList (string offerId)
 	{
-		List<string> list = GetList ("EndedOffers");
-		if (!list.Contains (offerId))
-			list.Add (offerId);
-		PlayerPrefs.SetString ("EndedOffers", string.Join (",", list.ToArray ()));
+		AddToList ("EndedOffers", offerId);
 	}
 
 	public int DailyChallengeProgress { get { return PlayerPrefs.GetInt ("DailyChallengeProgress", 0); } set { PlayerPrefs.SetInt ("DailyChallengeProgress", value); } }
@@ -256,10 +261,7 @@ public class PlayerData : Singletone<PlayerData>
 
 	public void AddMatchToIgnoreList (string matchId)
 	{
-		List<string> list = GetList ("IgnoredMatches");
-		if (!list.Contains (matchId))
-			list.Add (matchId);
-		PlayerPrefs.SetString ("IgnoredMatches", string.Join (",", list.ToArray ()));
+		AddToList ("IgnoredMatches", matchId);
 	}
 
 	/// <summary>
