@@ -626,6 +626,7 @@ public class GamePlayController : Singletone<GamePlayController>
 		}
 		else
 		{
+			StoreUIController.ActionStoreHide -= hideShop;
 			TimeManager.SetTimeScale(0.5f, false);
 		}
 	}
@@ -866,5 +867,6 @@ public class GamePlayController : Singletone<GamePlayController>
 		BikeFactory.ActionBikeLoaded -= HandleActionBikeLoaded;
 		StoreUIController.ActionStoreHide -= HandleActionStoreHide;
 		StoreUIController.ActionStoreShow -= HandleActionStoreShow;
+		StoreUIController.ActionStoreHide -= hideShop;
 	}
 }

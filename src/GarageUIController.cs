@@ -139,9 +139,8 @@ public class GarageUIController : Singletone<GarageUIController>
 		if (IsFirstGarageSceneLaunch)
 		{
 			// Delay keeps service start-up off the first frames of the scene; the flag is cleared
-			// right away so a quick reload cannot schedule it twice.
+			// when it runs, so a garage left sooner schedules it again on the next load.
 			Invoke("DelayedServicesInitialization", 2f);
-			IsFirstGarageSceneLaunch = false;
 		}
 
 		// send analytics package
@@ -166,6 +165,7 @@ public class GarageUIController : Singletone<GarageUIController>
 	
 	private void DelayedServicesInitialization ()
 	{
+		IsFirstGarageSceneLaunch = false;
 		NonMonoSingleton<ST_WebServerManager>.Instance.Init();
 		Singletone<ST_GameServiceManager>.Instance.Connect();
 		Singletone<ST_BillingManager>.Instance.Init();

@@ -184,9 +184,9 @@ public class LotteryController : SingletonePrefab<LotteryController> {
         IsPointerDown = false;
 
         float PointerUpDelta = Time.time - PointerDownTime;
-        // The distance between Euler vectors is only the z change here, because x and y stay 0. It
-        // is taken mod 360, so drags longer than a full turn register less.
-        float WheelDelta = Vector3.Distance (StartRotation, WheelTransform.eulerAngles);
+        // Only z changes here, because x and y stay 0. The change is taken the short way round, so
+        // a drag across 0 degrees counts what it swept, and drags past half a turn register less.
+        float WheelDelta = Mathf.Abs (Mathf.DeltaAngle (StartRotation.z, WheelTransform.eulerAngles.z));
         // Angular speed in degrees per second, scaled by 1.5. A spin starts only if this exceeds
         // 300, so slow drags are ignored. For example, 120 degrees in 0.5 s gives 1.5 × 240 = 360,
         // which spins.

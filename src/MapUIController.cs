@@ -429,7 +429,7 @@ public class MapUIController : MonoBehaviour
             return;
         }
 
-        _isUIBlocked = false;
+        _isUIBlocked = true;
         LevelLoader.instance.LoadTrack(_selectedPoint.Track);
        
     }
@@ -622,9 +622,8 @@ public class MapUIController : MonoBehaviour
             Dictionary<int, string[]> dict = new Dictionary<int, string[]>(); 
             for(int i = 0;i< count;i++)
             {
-                // Keys by rank. Two rows with the same rank make Add throw, and the catch below
-                // ends the update.
-                dict.Add(int.Parse(leaderboards[i][2]), new string[] { leaderboards[i][0], leaderboards[i][1], leaderboards[i][2] });
+                // Keys by rank. Of two rows with the same rank, the later one is kept.
+                dict[int.Parse(leaderboards[i][2])] = new string[] { leaderboards[i][0], leaderboards[i][1], leaderboards[i][2] };
             }
            
             var trackInfo = TracksConfig.Instance.GetTrackTemplate(_selectedPoint.TrackId);

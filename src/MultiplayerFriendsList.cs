@@ -61,7 +61,7 @@ public class MultiplayerFriendsList : MonoBehaviour
         foreach(string userID in SA_Singleton<UM_GameServiceManager>.Instance.FriendsList)
         {
             CreateContent(count, userID);
-            ++count;
+            count = FriendList.Count;
         }
         // With no friends to show, the friends button takes the list's place.
         if (FriendList.Count > 0)

@@ -42,6 +42,8 @@ public class MultiplayerPotWindow : MonoBehaviour
     {
         // Reopening without a SetWindow call leaves the source at none and every target null.
         LastSource = MultiplayerMatchSource.none;
+        if (TargetPlayer != null) TargetPlayer.SmallPhotoLoaded -= SetPlayerAvatar;
+        if (CurrentCompetitor != null) CurrentCompetitor.SmallPhotoLoaded -= SetCompetitorAvatar;
         TargetPlayer = null;
         MatchTpl = null;
         InviteTpl = null;

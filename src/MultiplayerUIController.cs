@@ -38,6 +38,7 @@ public class MultiplayerUIController : SingletonePrefab<MultiplayerUIController>
 	}
 
 	void OnDestroy () {
+		MultiplayerCheckButton.WasCheckedEvent -= UpdateButtons;
 		TBM.Matchmaker.MatchFoundEvent -= HandleMatchFoundEvent;
 		TBM.Matchmaker.MatchLoadedEvent -= HandleMatchFoundEvent;
 		TBM.Matchmaker.InvitationAccepted -= HandleMatchFoundEvent;

@@ -80,6 +80,9 @@ public class MyVerticalSlider : MonoBehaviour
 
 		if(IsMoveingDown)
 			SliderValue += 0.01f;
+
+		if(IsMoveingUp || IsMoveingDown)
+			MoveHandlerByValue ();
 	}
 
 	private void MoveToPos(Vector3 pos)
@@ -109,6 +112,7 @@ public class MyVerticalSlider : MonoBehaviour
 		IsEnabled = true;
 		Handler.gameObject.SetActive(true);
 		MoveHandlerByValue ();
+		MoveBGByValue (SliderValue);
 	}
 
 	public void ButtonDownDown()

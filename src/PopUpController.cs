@@ -171,16 +171,17 @@ public class PopUpController : Singletone<PopUpController> {
     }
 
     /// <summary>
-    /// The callback receives the button index and runs before any dismissal. It may itself dismiss,
-    /// which is why CurrentPopUp is checked after it.
+    /// The callback receives the button index and runs before any dismissal. It may itself dismiss
+    /// or replace the pop-up, which is why the click closes only the pop-up that was clicked.
     /// </summary>
     private void ButtonClicked(int button)
     {
+        PopUpTemplate clicked = CurrentPopUp;
         if (CurrentPopUp.OnClose != null)
         {
             CurrentPopUp.OnClose(button);
         }
-        if (CurrentPopUp == null) return;
+        if (CurrentPopUp != clicked) return;
         if (CurrentPopUp.CloseByAnyClick)
         {
             this.DismissPopUp();

@@ -74,7 +74,7 @@ public class ST_GameServiceManager : Singletone<ST_GameServiceManager> {
         }
 
         Debug.Log("[ST_GameServiceManager] UM_GameServiceManager.Instance.LoadTopScores");
-        SA_Singleton<UM_GameServiceManager>.Instance.LoadTopScores(id, LB_PLAYERS_COUNT, UM_TimeSpan.ALL_TIME, type);
+        SA_Singleton<UM_GameServiceManager>.Instance.LoadTopScores(id, count, UM_TimeSpan.ALL_TIME, type);
     }
 
     public bool IsConnected {

@@ -25,9 +25,8 @@ public class SettingsPanelController : Singletone<SettingsPanelController> {
 
 	void Awake()
 	{
-		// Reads a world-space Y but later writes it as a local Y, so both only agree when the
-		// parent is unscaled at the origin.
-		ScrollStartY = CreditsScroll.content.transform.position.y;
+		// The local Y that the credits are reset to, as they are written back.
+		ScrollStartY = CreditsScroll.content.transform.localPosition.y;
 	}
 	
     private void Start()

@@ -103,6 +103,7 @@ public class FoundationTests : EngineTest
 		EngineHost.Frames(10);
 		slider.ButtonDownUp();
 		Assert.Equal(0.35f, slider.SliderValue, 3);
+		Assert.Equal(0.6f, slider.Handler.position.y, 3);
 		slider.ButtonDownDown();
 		EngineHost.Frames(100);
 		slider.ButtonDownUp();
@@ -120,6 +121,7 @@ public class FoundationTests : EngineTest
 		Assert.Equal(0f, slider.SliderValue);
 		slider.EnableSlider();
 		Assert.True(slider.Handler.gameObject.activeSelf);
+		Assert.Equal(0f, slider.BGFill.localScale.y);
 	}
 
 	[Fact]

@@ -222,9 +222,12 @@ public class MapTests : EngineTest
 		MapUIController map = LoadMap();
 		Point("Track7").OnTrackPointClick();
 		map.RaceButtonClick();
+		Point("Track5").OnTrackPointClick();
+		map.RaceButtonClick();
+		map.BackButtonClick();
 		Assert.Equal("Track7", EngineHost.PendingScene);
 		Assert.Equal("Track7", TracksConfig.Instance.CurrentTrack.Id);
-		map.BackButtonClick();
+		LoadMap().BackButtonClick();
 		EngineHost.Frame();
 		Assert.Equal("TrackBlocks", EngineHost.SceneName);
 	}

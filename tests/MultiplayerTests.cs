@@ -34,6 +34,7 @@ public class MultiplayerTests : EngineTest
 	[Fact]
 	public void MenuTabsSwitchOneSectionAndTheTutorialForcesDuels()
 	{
+		GameObject leftBehind = SectionOf(OpenMenu(), MultiplayerSections.Friends);
 		MultiplayerUIController menu = OpenMenu();
 		Assert.True(menu.MultiplayerAnimator.GetBool("IsVisible"));
 		Assert.False(GarageUIController.Instance.WelcomePanel.Panel.activeSelf);
@@ -42,6 +43,7 @@ public class MultiplayerTests : EngineTest
 		Tab(menu, MultiplayerSections.Friends).OnClickButton();
 		Assert.True(SectionOf(menu, MultiplayerSections.Friends).activeSelf && Tab(menu, MultiplayerSections.Friends).IsChecked);
 		Assert.False(SectionOf(menu, MultiplayerSections.NewGame).activeSelf || Tab(menu, MultiplayerSections.NewGame).IsChecked);
+		Assert.False(leftBehind.activeSelf);
 
 		menu.ButtonBackHandler();
 		Assert.False(menu.MultiplayerAnimator.GetBool("IsVisible") || SectionOf(menu, MultiplayerSections.Friends).activeSelf);

@@ -88,5 +88,12 @@ public class PopUpTests : EngineTest
 		view.ButtonClick(PopUpResults.NO);
 		Assert.Equal(PopUpResults.NO, codes[1]);
 		Assert.True(view.gameObject.activeSelf);
+
+		Controller.DismissPopUp();
+		Controller.ShowPopUp(pop, code => Controller.DismissPopUp());
+		Controller.ShowPopUp(PopUp.multiplayer_closed);
+		view.ButtonClick(PopUpResults.NO);
+		Assert.True(view.gameObject.activeSelf);
+		Assert.Equal("Multiplayer is locked", view.Content2Title.text);
 	}
 }

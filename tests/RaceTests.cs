@@ -100,6 +100,15 @@ public class RaceTests : EngineTest
 		Assert.True(StoreUIController.Instance.IsOnScreen);
 		StoreUIController.Instance.CloseStore();
 		Assert.Equal(0.5f, Time.timeScale);
+
+		EngineHost.RunFor(4.1f);
+		for (int i = 11; i < 20; i++) { race.Die(); EngineHost.RunFor(2.05f); }
+		race.Die();
+		ShownPopUp().ButtonClick(PopUpResults.NO);
+		Assert.Equal(0.5f, Time.timeScale);
+		StoreUIController.Instance.ShowStore(StoreSections.helmets);
+		StoreUIController.Instance.CloseStore();
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

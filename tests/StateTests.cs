@@ -145,6 +145,7 @@ public class StateTests : EngineTest
 		Animation anim = go.AddComponent<Animation>();
 		settings.CreditsScroll = Scenes.Make("Scroll", go.transform).AddComponent<ScrollRect>();
 		settings.CreditsScroll.content.localPosition = new Vector3(0, 40, 0);
+		go.transform.position = new Vector3(0, 100, 0);
 		go.SetActive(true);
 		EngineHost.Frame();
 		Assert.False(settings.BackgroundFrame.activeSelf);

@@ -87,6 +87,7 @@ namespace UnityEngine
 		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
 		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+		public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360f); return d > 180f ? d - 360f : d; }
 
 		/// <summary>Critically damped spring towards the target, the engine's documented smoothing.</summary>
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
