@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CheckBoxUI : MonoBehaviour {
 
-	GameObject Cheker;
+	GameObject Checker;
 	/// <summary>
 	/// Starts false whatever the first child's initial active state is.
 	/// </summary>
@@ -10,14 +10,14 @@ public class CheckBoxUI : MonoBehaviour {
 
 	void Awake () {
 		// The first child is the check mark and must exist by Awake.
-		Cheker = transform.GetChild (0).gameObject;
+		Checker = transform.GetChild (0).gameObject;
 	}
 
 	/// <summary>
 	/// Выбрать чекбокс
 	/// </summary>
 	public void Check () {
-		Cheker.SetActive (true);
+		Checker.SetActive (true);
 		isChecked = true;
 	}
 
@@ -25,7 +25,7 @@ public class CheckBoxUI : MonoBehaviour {
 	/// Отменить выбор чекбокса
 	/// </summary>
 	public void Uncheck () {
-		Cheker.SetActive (false);
+		Checker.SetActive (false);
 		isChecked = false;
 	}
 

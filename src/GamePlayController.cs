@@ -11,7 +11,7 @@ public class GamePlayController : Singletone<GamePlayController>
 	public bool IsLowGravity;
 
 	private Player _player;
-	private GameObject SpawnPoiint;
+	private GameObject SpawnPoint;
 	private Vector3 _SpawnPosition = new Vector3(0.0f,0.0f,0.0f);
 
 	public AudioClip FinishRaceSound;
@@ -23,7 +23,7 @@ public class GamePlayController : Singletone<GamePlayController>
 	public bool InputDisabled = false;
 
 	public int CheckPointCounter;
-	private List<int> RestartsByChekpoint = new List<int>() { -1 };
+	private List<int> RestartsByCheckpoint = new List<int>() { -1 };
 
 	private bool _IsRaceFinished = false;
     private bool _IsRaceStarted = false;
@@ -74,7 +74,7 @@ public class GamePlayController : Singletone<GamePlayController>
 		StoreUIController.ActionStoreHide += HandleActionStoreHide;
 		StoreUIController.ActionStoreShow += HandleActionStoreShow;
 		
-		ApplaySettings();
+		ApplySettings();
 
 		if (IsSingleRace)
 		{
@@ -99,8 +99,8 @@ public class GamePlayController : Singletone<GamePlayController>
 			Singletone<PlayerData>.Instance.LastPlayedTrackId = TracksConfig.Instance.CurrentTrack.Id;
 
 		
-		SpawnPoiint = GameObject.Find("SpawnPoint");
-		if (SpawnPoiint!=null) _SpawnPosition = SpawnPoiint.transform.position;
+		SpawnPoint = GameObject.Find("SpawnPoint");
+		if (SpawnPoint!=null) _SpawnPosition = SpawnPoint.transform.position;
 		
 		if (_player != null)
 			Destroy(_player.gameObject);
@@ -108,7 +108,7 @@ public class GamePlayController : Singletone<GamePlayController>
 		SpawnBike();
 	}
 
-	private void ApplaySettings()
+	private void ApplySettings()
 	{
 		Light[] lights = FindObjectsOfType<Light>();
 		foreach(Light l in lights)
@@ -145,10 +145,10 @@ public class GamePlayController : Singletone<GamePlayController>
 
 	public void SpawnBike()
 	{
-		// RestartsByChekpoint starts as { -1 } and gains a 0 per checkpoint, so index
+		// RestartsByCheckpoint starts as { -1 } and gains a 0 per checkpoint, so index
 		// CheckPointCounter always exists; the first spawn lifts the start slot to 0, and later
 		// respawns count restarts from the current checkpoint.
-		RestartsByChekpoint[CheckPointCounter]++;
+		RestartsByCheckpoint[CheckPointCounter]++;
 		
 		IsDead = false;
 		string bikeId = string.Empty;
@@ -240,9 +240,9 @@ public class GamePlayController : Singletone<GamePlayController>
 		RaceTimer.Instance.SaveCheckpointTime();
 		TrickController.instance.SaveCheckpointScore();
 		CheckPointCounter++;
-		// A new slot per checkpoint keeps RestartsByChekpoint.Count equal to CheckPointCounter +
+		// A new slot per checkpoint keeps RestartsByCheckpoint.Count equal to CheckPointCounter +
 		// 1, which SpawnBike depends on.
-		RestartsByChekpoint.Add(0);
+		RestartsByCheckpoint.Add(0);
 		// Only x and y follow the checkpoint; z keeps the value from the spawn point. The 0.85
 		// lift puts the respawn above the checkpoint marker, e.g. a checkpoint at y 2.0 respawns
 		// at y 2.85.
@@ -381,7 +381,7 @@ public class GamePlayController : Singletone<GamePlayController>
 		int trackNumber = TracksConfig.Instance.CurrentTrack.TrackNumber;
 
 		int counter = 0;
-        foreach(int value in RestartsByChekpoint)
+        foreach(int value in RestartsByCheckpoint)
         {
 			// Slots of 0 are skipped; slot 0 is the start, counting respawns from the start after
 			// the first spawn.

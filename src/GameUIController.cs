@@ -126,7 +126,7 @@ public class GameUIController : Singletone<GameUIController>
     
     #region MonoBehaviour
     
-    private bool IsHelmetHideed = true;
+    private bool IsHelmetHidden = true;
 	
     void Awake()
     {
@@ -451,8 +451,8 @@ public class GameUIController : Singletone<GameUIController>
 	private void ShowMultiplayerWinScreen ()
 	{
 		MultiplayerWinScreen.SetActive (true);
-		MultiplayerWinScreen dws = MultiplayerWinScreen.GetComponent<MultiplayerWinScreen>();
-		Singletone<GamePlayController>.Instance.MultiplayerController.FillUpWinScreen (dws);
+		MultiplayerWinScreen winScreen = MultiplayerWinScreen.GetComponent<MultiplayerWinScreen>();
+		Singletone<GamePlayController>.Instance.MultiplayerController.FillUpWinScreen (winScreen);
 	}
 	
 	private void ShowSingleWinScreen()
@@ -631,25 +631,25 @@ public class GameUIController : Singletone<GameUIController>
     {
         // Never shown in daily or tutorial mode; the flag keeps the show animation from playing
         // twice.
-        if (!IsHelmetHideed || Singletone<GamePlayController>.Instance.IsDailyMode ||
+        if (!IsHelmetHidden || Singletone<GamePlayController>.Instance.IsDailyMode ||
             Singletone<GamePlayController>.Instance.IsTutorialMode)
         {
             return;
         }
         HelmetButton.gameObject.SetActive(true);
         HelmetButton.GetComponentInChildren<HelmentCountDsiplay>().UpdateCount();
-        IsHelmetHideed = false;
+        IsHelmetHidden = false;
         Singletone<AnimationManager>.Instance.PlayAnimationForwardAnyway(Helmet);
     }
 
     public void HideHelmetButton()
     {
-        if (IsHelmetHideed)
+        if (IsHelmetHidden)
         {
             return;
         }
 
-        IsHelmetHideed = true;
+        IsHelmetHidden = true;
         Singletone<AnimationManager>.Instance.PlayAnimationBackwardAnyway(Helmet);
     }
 	

@@ -18,7 +18,7 @@ public class GarageUIController : Singletone<GarageUIController>
 	private bool LotteryOnScreen = false;
 	
 	private bool IsFromMultiplayer = false;
-	private bool isMultiplayerOnScren = false;
+	private bool isMultiplayerOnScreen = false;
 	private bool InOutfitFromWelcome = false;
 	
 	private string CameraAnimationToSofaFromBike = "CameraAnimationToSofaFromBike";
@@ -863,7 +863,7 @@ public class GarageUIController : Singletone<GarageUIController>
 	{
 		ButtonBack.ShowBackButton();
 		
-		isMultiplayerOnScren = false;
+		isMultiplayerOnScreen = false;
 		if (!IsFromMultiplayer)
 		{
 			Singletone<PlayerData>.Instance.GarageState = GarageStates.SofaScreen;
@@ -875,7 +875,7 @@ public class GarageUIController : Singletone<GarageUIController>
 	
 	private void ActionMultiplayerShow()
 	{
-        isMultiplayerOnScren = true;
+        isMultiplayerOnScreen = true;
 		WelcomePanel.HidePanel();
 		
 		TopPanel.HideStoreButton();
@@ -890,7 +890,7 @@ public class GarageUIController : Singletone<GarageUIController>
     private void ActionStoreHide ()
     {
 		GarageBlurOff();
-        if (isMultiplayerOnScren)
+        if (isMultiplayerOnScreen)
             return;
 		
 		TopPanel.ShowStoreButton();

@@ -554,8 +554,8 @@ public class MapUIController : MonoBehaviour
                           leaderboardInfo[0] = "Noname";
                         }
                             
-                        // Row layout: [0] name, [1] formatted time, [2] rank as a string. refactor
-                        // and LeaderboardsUpdate parse index 2 back to int.
+                        // Row layout: [0] name, [1] formatted time, [2] rank as a string.
+                        // KeepTopRanks and LeaderboardsUpdate parse index 2 back to int.
                         leaderboardInfo[1] = convertGoogleScoreToTime(item.LongScore);
                         leaderboardInfo[2] = Convert.ToString(item.Rank);
 
@@ -563,7 +563,7 @@ public class MapUIController : MonoBehaviour
                         topScoresLB.Add(leaderboardInfo);
                     }
                     
-                    refactor();
+                    KeepTopRanks();
                     LeaderboardsUpdate(topScoresLB);
                 }
             }
@@ -581,17 +581,17 @@ public class MapUIController : MonoBehaviour
     /// <summary>
     /// Keeps only rows with rank from 1 to 6, in the same order.
     /// </summary>
-    private void refactor()
+    private void KeepTopRanks()
     {
-        List<string[]> tmpList = new List<string[]>();
+        List<string[]> topRanks = new List<string[]>();
         for (int i = 0; i < topScoresLB.Count; i++)
         {
             if (int.Parse(topScoresLB[i][2]) > 0 && int.Parse(topScoresLB[i][2]) <= 6)
             {
-                tmpList.Add(topScoresLB[i]);
+                topRanks.Add(topScoresLB[i]);
             }
         }
-        topScoresLB = tmpList;
+        topScoresLB = topRanks;
     }
    
     /// <summary>

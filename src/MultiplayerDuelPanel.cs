@@ -24,9 +24,9 @@ public class MultiplayerDuelPanel: MonoBehaviour
 	public Text PotLValue;
 	UM_TBM_Match MatchTpl;
 	UM_TBM_Invite InviteTpl;
-	UM_TBM_Participant EnemySuka;
+	UM_TBM_Participant Competitor;
 	ST_TBM_MatchData _MatchData;
-	private int PlayerNameMaxLenght = 25;
+	private int PlayerNameMaxLength = 25;
 	private bool IsFake;
 	
 
@@ -35,29 +35,29 @@ public class MultiplayerDuelPanel: MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		if (EnemySuka != null)
+		if (Competitor != null)
 		{
-			EnemySuka.SmallPhotoLoaded -= HandleSmallPhotoLoaded;
+			Competitor.SmallPhotoLoaded -= HandleSmallPhotoLoaded;
 		}
 	}
 
-	private void SetCompetitor(UM_TBM_Participant particiopant)
+	private void SetCompetitor(UM_TBM_Participant participant)
 	{
-		EnemySuka = particiopant;
-		SetWinsLosses(EnemySuka);
-		if (EnemySuka != null)
+		Competitor = participant;
+		SetWinsLosses(Competitor);
+		if (Competitor != null)
 		{
 			// Names longer than 25 characters are cut to 25 and followed by "...".
-			PlayerName.text = EnemySuka.DisplayName.Length <= PlayerNameMaxLenght ? EnemySuka.DisplayName : EnemySuka.DisplayName.Substring(0, PlayerNameMaxLenght) + "...";
+			PlayerName.text = Competitor.DisplayName.Length <= PlayerNameMaxLength ? Competitor.DisplayName : Competitor.DisplayName.Substring(0, PlayerNameMaxLength) + "...";
 
 			if (PlayerName.text.Length == 0)
 			{
 				PlayerName.text = LocalizationController.Instance.GetLocalizedString("matching");
 			}
 
-			EnemySuka.SmallPhotoLoaded += HandleSmallPhotoLoaded;
-			EnemySuka.LoadSmallPhoto();
-			if (SA_Singleton<UM_GameServiceManager>.Instance.IsParticipantFriend(EnemySuka))
+			Competitor.SmallPhotoLoaded += HandleSmallPhotoLoaded;
+			Competitor.LoadSmallPhoto();
+			if (SA_Singleton<UM_GameServiceManager>.Instance.IsParticipantFriend(Competitor))
 			{
 				IsFriend.SetActive(true);
 			}
@@ -75,17 +75,17 @@ public class MultiplayerDuelPanel: MonoBehaviour
 	private void HandleSmallPhotoLoaded(Texture2D photo)
 	{
 		// Unsubscribes after the first photo so it is applied only once.
-		EnemySuka.SmallPhotoLoaded -= HandleSmallPhotoLoaded;
+		Competitor.SmallPhotoLoaded -= HandleSmallPhotoLoaded;
 		if (photo != null)
 		{
 			PlayerAvatar.sprite = Sprite.Create(photo, new Rect(0, 0, photo.width, photo.height), new Vector2(0.5f, 0.5f));
 		}
 	}
 
-	private void SetWinsLosses(UM_TBM_Participant currParticiopant)
+	private void SetWinsLosses(UM_TBM_Participant currParticipant)
 	{
-		WinsCounter.text = LocalizationController.Instance.GetLocalizedString("wins") + ":" + Singletone<PlayerData>.Instance.GetMultiplayerStatsForParticipant(currParticiopant).Wins;
-		DefeatsCounter.text = LocalizationController.Instance.GetLocalizedString("losses") + ":" + Singletone<PlayerData>.Instance.GetMultiplayerStatsForParticipant(currParticiopant).Looses;
+		WinsCounter.text = LocalizationController.Instance.GetLocalizedString("wins") + ":" + Singletone<PlayerData>.Instance.GetMultiplayerStatsForParticipant(currParticipant).Wins;
+		DefeatsCounter.text = LocalizationController.Instance.GetLocalizedString("losses") + ":" + Singletone<PlayerData>.Instance.GetMultiplayerStatsForParticipant(currParticipant).Looses;
 	}
 
 	void SetNormalPanelState()
@@ -125,15 +125,15 @@ public class MultiplayerDuelPanel: MonoBehaviour
 		PotLValue.text = "-----";
 	}
 
-	public void InitWithMatch(UM_TBM_Match mathcInfo)
+	public void InitWithMatch(UM_TBM_Match matchInfo)
 	{		
-		MatchTpl = mathcInfo;
+		MatchTpl = matchInfo;
 		_MatchData = new ST_TBM_MatchData(MatchTpl);
 		SetNormalPanelState();
 		// Settles winnings before the labels are set. The ignore list makes this happen once per
 		// match, even though the list is rebuilt many times.
 		CheckMatchForReward(_MatchData);
-		SetCompetitor(mathcInfo.Competitor);
+		SetCompetitor(matchInfo.Competitor);
 		if (MatchTpl.Status == UM_TBM_MatchStatus.Ended)
 		{
 			ButtonsText.text = LocalizationController.Instance.GetLocalizedString("rematch");

@@ -9,7 +9,7 @@ public class MultiplayerFriendPanel: MonoBehaviour
 	public Text PlayerName;
 	public Image PlayerAvatar;
 	UM_Player PlayerTpl;
-	private int PlayerNameMaxLenght = 25;
+	private int PlayerNameMaxLength = 25;
 
 	public void InitPlayer(UM_Player mPlayer)
 	{
@@ -22,7 +22,7 @@ public class MultiplayerFriendPanel: MonoBehaviour
 		PlayerTpl = mPlayer;		
 
 		// Names longer than 25 characters are cut to 25 and followed by "...".
-		PlayerName.text = PlayerTpl.Name.Length <= PlayerNameMaxLenght ? PlayerTpl.Name : PlayerTpl.Name.Substring(0, PlayerNameMaxLenght) + "...";
+		PlayerName.text = PlayerTpl.Name.Length <= PlayerNameMaxLength ? PlayerTpl.Name : PlayerTpl.Name.Substring(0, PlayerNameMaxLength) + "...";
 		
 		Texture2D playerAvatar = PlayerTpl.SmallPhoto;
 		if (playerAvatar != null)

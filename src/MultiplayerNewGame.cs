@@ -7,12 +7,12 @@ public class MultiplayerNewGame : MonoBehaviour
     public void ButtonRandomHandler()
     {
         // Label is the localized guest word plus four digits 0-9, leading zeros kept.
-        string randomNicname = SA_Singleton<LocalizationController>.Instance.GetLocalizedString("guest") + " ";
+        string randomNickname = SA_Singleton<LocalizationController>.Instance.GetLocalizedString("guest") + " ";
         for (int i = 0; i < 4; i++)
         {
-            randomNicname += UnityEngine.Random.Range(0, 10);
+            randomNickname += UnityEngine.Random.Range(0, 10);
         }
-        SingletonePrefab<MultiplayerUIController>.Instance.ShowPotPanel(randomNicname, MultiplayerMatchSource.random);
+        SingletonePrefab<MultiplayerUIController>.Instance.ShowPotPanel(randomNickname, MultiplayerMatchSource.random);
     }
 
     public void ButtonFriendsHandler()

@@ -38,10 +38,10 @@ public class MyVerticalSlider : MonoBehaviour
 			if(sliderValue != value)
 			{
 				// Clamping here keeps button steps from pushing the value past 0 or 1.
-				float tmpVal = Mathf.Clamp(value,0,1);
-				MoveBGByValue(tmpVal);
-				OnValueChanged(tmpVal);
-				sliderValue = tmpVal;
+				float clampedValue = Mathf.Clamp(value,0,1);
+				MoveBGByValue(clampedValue);
+				OnValueChanged(clampedValue);
+				sliderValue = clampedValue;
 			}
 		}
 	}

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PopUpController : Singletone<PopUpController> {
 
-    private PopUpUI popik;
+    private PopUpUI PopUpView;
     private LinkedList<PopUpTemplate> PopUpsCollection = new LinkedList<PopUpTemplate>();
     private List<PopUpButtonUI> CurrentButtonsList;
     private PopUpTemplate CurrentPopUp;
@@ -31,7 +31,7 @@ public class PopUpController : Singletone<PopUpController> {
         // A note appears only while a pop-up is shown or queued.
         if (PopUpsCollection.Count > 0)
         {
-            popik.ShowNote(str);
+            PopUpView.ShowNote(str);
         }
     }
 
@@ -121,10 +121,10 @@ public class PopUpController : Singletone<PopUpController> {
     {
 		// The prefab is instantiated once, and the view survives scene loads alongside this
 		// controller.
-		if (popik == null) {
-			var tmp = Instantiate (Resources.Load ("Prefabs/PopUp")) as GameObject;
-			popik = tmp.GetComponentInChildren<PopUpUI>();
-			DontDestroyOnLoad(popik.gameObject);
+		if (PopUpView == null) {
+			var popUpObject = Instantiate (Resources.Load ("Prefabs/PopUp")) as GameObject;
+			PopUpView = popUpObject.GetComponentInChildren<PopUpUI>();
+			DontDestroyOnLoad(PopUpView.gameObject);
 		}
 	}
 
@@ -196,76 +196,76 @@ public class PopUpController : Singletone<PopUpController> {
 
     private void HidePopUp()
     {
-        popik.gameObject.SetActive(false);
+        PopUpView.gameObject.SetActive(false);
     }
 
 	void ShowPopUp(Sprite sprite)
 	{
 		CurrentPopUp = GetNextPopUp();
         // The camera depth rises with priority: priority 2 gives depth 8.
-        popik.PopUpCamera.depth = 6 + CurrentPopUp.Priority;
-		popik.gameObject.SetActive(true);
-		popik.Content2Img.enabled = false;
-		popik.SetCornerImage (CurrentPopUp.CornerImgName);
-		popik.Content1.gameObject.SetActive(true);
-		popik.Content2.gameObject.SetActive(false);
+        PopUpView.PopUpCamera.depth = 6 + CurrentPopUp.Priority;
+		PopUpView.gameObject.SetActive(true);
+		PopUpView.Content2Img.enabled = false;
+		PopUpView.SetCornerImage (CurrentPopUp.CornerImgName);
+		PopUpView.Content1.gameObject.SetActive(true);
+		PopUpView.Content2.gameObject.SetActive(false);
 		
-		popik.Content1Title.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Title);
+		PopUpView.Content1Title.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Title);
 
 
-		popik.Content1Text.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Text);
+		PopUpView.Content1Text.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Text);
 
 
 		// Scales width so the sprite keeps its aspect ratio at the image height. Rect 300×200 and
 		// sprite 400×100 give ipx 2, width 800 and scaleX 2.67.
-		float ipx = popik.Content1Img.rectTransform.rect.height / (sprite.rect.height / 100) / 100;
+		float ipx = PopUpView.Content1Img.rectTransform.rect.height / (sprite.rect.height / 100) / 100;
 		float finalWidth = sprite.rect.width * ipx;
-		float scaleX = finalWidth / (popik.Content1Img.rectTransform.rect.width / 100) / 100;
-		popik.Content1Img.rectTransform.localScale = new Vector3(scaleX, 1, 1);
-		popik.Content1Img.sprite = sprite;
+		float scaleX = finalWidth / (PopUpView.Content1Img.rectTransform.rect.width / 100) / 100;
+		PopUpView.Content1Img.rectTransform.localScale = new Vector3(scaleX, 1, 1);
+		PopUpView.Content1Img.sprite = sprite;
 		
 		// Zero or more than three buttons fall back to the one-button layout.
 		switch (CurrentPopUp.Buttons.Count)
 		{
 		case 1:
-			popik.Button1.gameObject.SetActive(true);
-			popik.Button2.gameObject.SetActive(false);
-			popik.Button3.gameObject.SetActive(false);
-			popik.Button2Facebook.gameObject.SetActive(false);
-			CurrentButtonsList = popik.Buttons1List;
+			PopUpView.Button1.gameObject.SetActive(true);
+			PopUpView.Button2.gameObject.SetActive(false);
+			PopUpView.Button3.gameObject.SetActive(false);
+			PopUpView.Button2Facebook.gameObject.SetActive(false);
+			CurrentButtonsList = PopUpView.Buttons1List;
 			break;
 		case 2:
 			// Two-button pop-ups with this ID use the Facebook layout.
 			if (CurrentPopUp.ID.Equals("mopedka_fb"))
 			{
-				popik.Button1.gameObject.SetActive(false);
-				popik.Button2.gameObject.SetActive(false);
-				popik.Button3.gameObject.SetActive(false);
-				popik.Button2Facebook.gameObject.SetActive(true);
-				CurrentButtonsList = popik.Buttons2FacebookList;
+				PopUpView.Button1.gameObject.SetActive(false);
+				PopUpView.Button2.gameObject.SetActive(false);
+				PopUpView.Button3.gameObject.SetActive(false);
+				PopUpView.Button2Facebook.gameObject.SetActive(true);
+				CurrentButtonsList = PopUpView.Buttons2FacebookList;
 			}
 			else
 			{
-				popik.Button1.gameObject.SetActive(false);
-				popik.Button2.gameObject.SetActive(true);
-				popik.Button3.gameObject.SetActive(false);
-				popik.Button2Facebook.gameObject.SetActive(false);
-				CurrentButtonsList = popik.Buttons2List;
+				PopUpView.Button1.gameObject.SetActive(false);
+				PopUpView.Button2.gameObject.SetActive(true);
+				PopUpView.Button3.gameObject.SetActive(false);
+				PopUpView.Button2Facebook.gameObject.SetActive(false);
+				CurrentButtonsList = PopUpView.Buttons2List;
 			}
 			break;
 		case 3:
-			popik.Button1.gameObject.SetActive(false);
-			popik.Button2.gameObject.SetActive(false);
-			popik.Button3.gameObject.SetActive(true);
-			popik.Button2Facebook.gameObject.SetActive(false);
-			CurrentButtonsList = popik.Buttons3List;
+			PopUpView.Button1.gameObject.SetActive(false);
+			PopUpView.Button2.gameObject.SetActive(false);
+			PopUpView.Button3.gameObject.SetActive(true);
+			PopUpView.Button2Facebook.gameObject.SetActive(false);
+			CurrentButtonsList = PopUpView.Buttons3List;
 			break;
 		default:
-			popik.Button1.gameObject.SetActive(true);
-			popik.Button2.gameObject.SetActive(false);
-			popik.Button3.gameObject.SetActive(false);
-			popik.Button2Facebook.gameObject.SetActive(false);
-			CurrentButtonsList = popik.Buttons1List;
+			PopUpView.Button1.gameObject.SetActive(true);
+			PopUpView.Button2.gameObject.SetActive(false);
+			PopUpView.Button3.gameObject.SetActive(false);
+			PopUpView.Button2Facebook.gameObject.SetActive(false);
+			CurrentButtonsList = PopUpView.Buttons1List;
 			break;
 		}
 		
@@ -275,84 +275,84 @@ public class PopUpController : Singletone<PopUpController> {
     private void ShowPopUp(string itemId = null)
     {
         CurrentPopUp = GetNextPopUp();
-        popik.PopUpCamera.depth = 6 + CurrentPopUp.Priority;
-		popik.gameObject.SetActive(true);
+        PopUpView.PopUpCamera.depth = 6 + CurrentPopUp.Priority;
+		PopUpView.gameObject.SetActive(true);
 		// Undoes the horizontal scale set by the sprite overload.
-		popik.Content1Img.transform.localScale = Vector3.one;
-		popik.SetCornerImage (CurrentPopUp.CornerImgName);
+		PopUpView.Content1Img.transform.localScale = Vector3.one;
+		PopUpView.SetCornerImage (CurrentPopUp.CornerImgName);
         Sprite img;
         // ImgName "empty" selects the text-only layout.
         if (CurrentPopUp.ImgName != null && CurrentPopUp.ImgName.Equals("empty"))
         {
-            popik.Content2.gameObject.SetActive(true);
-            popik.Content1.gameObject.SetActive(false);
-            popik.Content2Title.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Title);
+            PopUpView.Content2.gameObject.SetActive(true);
+            PopUpView.Content1.gameObject.SetActive(false);
+            PopUpView.Content2Title.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Title);
 
-			popik.Content2Text.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Text);
+			PopUpView.Content2Text.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Text);
         }
         else
         {
-            popik.Content1.gameObject.SetActive(true);
-            popik.Content2.gameObject.SetActive(false);
+            PopUpView.Content1.gameObject.SetActive(true);
+            PopUpView.Content2.gameObject.SetActive(false);
             // ImgName must be non-null on this branch. Reward pop-ups with an item show its
             // Customization sprite.
             if (CurrentPopUp.ImgName.Equals("reward_popup") && itemId != null)
             {
                 img = ResourcesManager.LoadAtlasSprite("Customization", itemId);
-                popik.Content2Img.enabled = true;
-                popik.Content2Img.sprite = img;
+                PopUpView.Content2Img.enabled = true;
+                PopUpView.Content2Img.sprite = img;
             }
             else
             {
-                popik.Content2Img.enabled = false;
+                PopUpView.Content2Img.enabled = false;
             }
-            popik.Content1Title.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Title);
+            PopUpView.Content1Title.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Title);
 
-			popik.Content1Text.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Text);
+			PopUpView.Content1Text.text = SA_Singleton<LocalizationController>.instance.GetLocalizedString (CurrentPopUp.Text);
 
-            popik.Content1Img.sprite = GetImage(CurrentPopUp.ImgName);
+            PopUpView.Content1Img.sprite = GetImage(CurrentPopUp.ImgName);
 
         }
         switch (CurrentPopUp.Buttons.Count)
         {
             case 1:
-                popik.Button1.gameObject.SetActive(true);
-                popik.Button2.gameObject.SetActive(false);
-                popik.Button3.gameObject.SetActive(false);
-                popik.Button2Facebook.gameObject.SetActive(false);
-                CurrentButtonsList = popik.Buttons1List;
+                PopUpView.Button1.gameObject.SetActive(true);
+                PopUpView.Button2.gameObject.SetActive(false);
+                PopUpView.Button3.gameObject.SetActive(false);
+                PopUpView.Button2Facebook.gameObject.SetActive(false);
+                CurrentButtonsList = PopUpView.Buttons1List;
                 break;
             case 2:
                 if (CurrentPopUp.ID.Equals("mopedka_fb"))
                 {
-                    popik.Button1.gameObject.SetActive(false);
-                    popik.Button2.gameObject.SetActive(false);
-                    popik.Button3.gameObject.SetActive(false);
-                    popik.Button2Facebook.gameObject.SetActive(true);
-                    CurrentButtonsList = popik.Buttons2FacebookList;
+                    PopUpView.Button1.gameObject.SetActive(false);
+                    PopUpView.Button2.gameObject.SetActive(false);
+                    PopUpView.Button3.gameObject.SetActive(false);
+                    PopUpView.Button2Facebook.gameObject.SetActive(true);
+                    CurrentButtonsList = PopUpView.Buttons2FacebookList;
                 }
                 else
                 {
-                    popik.Button1.gameObject.SetActive(false);
-                    popik.Button2.gameObject.SetActive(true);
-                    popik.Button3.gameObject.SetActive(false);
-                    popik.Button2Facebook.gameObject.SetActive(false);
-                    CurrentButtonsList = popik.Buttons2List;
+                    PopUpView.Button1.gameObject.SetActive(false);
+                    PopUpView.Button2.gameObject.SetActive(true);
+                    PopUpView.Button3.gameObject.SetActive(false);
+                    PopUpView.Button2Facebook.gameObject.SetActive(false);
+                    CurrentButtonsList = PopUpView.Buttons2List;
                 }
                 break;
             case 3:
-                popik.Button1.gameObject.SetActive(false);
-                popik.Button2.gameObject.SetActive(false);
-                popik.Button3.gameObject.SetActive(true);
-                popik.Button2Facebook.gameObject.SetActive(false);
-                CurrentButtonsList = popik.Buttons3List;
+                PopUpView.Button1.gameObject.SetActive(false);
+                PopUpView.Button2.gameObject.SetActive(false);
+                PopUpView.Button3.gameObject.SetActive(true);
+                PopUpView.Button2Facebook.gameObject.SetActive(false);
+                CurrentButtonsList = PopUpView.Buttons3List;
                 break;
             default:
-                popik.Button1.gameObject.SetActive(true);
-                popik.Button2.gameObject.SetActive(false);
-                popik.Button3.gameObject.SetActive(false);
-                popik.Button2Facebook.gameObject.SetActive(false);
-                CurrentButtonsList = popik.Buttons1List;
+                PopUpView.Button1.gameObject.SetActive(true);
+                PopUpView.Button2.gameObject.SetActive(false);
+                PopUpView.Button3.gameObject.SetActive(false);
+                PopUpView.Button2Facebook.gameObject.SetActive(false);
+                CurrentButtonsList = PopUpView.Buttons1List;
                 break;
         }
 
@@ -367,34 +367,34 @@ public class PopUpController : Singletone<PopUpController> {
 			// Button objects are reused, so glow is cleared each time and only gold turns it on.
 			CurrentButtonsList[i].SetGlowAnimationState(false);
 
-            Sprite btnOrderUpModeImg;
+            Sprite buttonSprite;
             switch (CurrentPopUp.Buttons[i].Color)
             {
                 case "pink":
-                    btnOrderUpModeImg = popik.ButtonPinkSprite;
+                    buttonSprite = PopUpView.ButtonPinkSprite;
                     break;
                 case "green":
-                    btnOrderUpModeImg = popik.ButtonGreenSprite;
+                    buttonSprite = PopUpView.ButtonGreenSprite;
                     break;
                 case "blue":
-                    btnOrderUpModeImg = popik.ButtonBlueSprite;
+                    buttonSprite = PopUpView.ButtonBlueSprite;
                     break;
                 case "darkblue":
-                    btnOrderUpModeImg = popik.ButtonDarkBlueSprite;
+                    buttonSprite = PopUpView.ButtonDarkBlueSprite;
                     break;
                 case "orange":
-                    btnOrderUpModeImg = popik.ButtonOrangeSprite;
+                    buttonSprite = PopUpView.ButtonOrangeSprite;
                     break;
                 case "grey":
-                    btnOrderUpModeImg = popik.ButtonGreySprite;
+                    buttonSprite = PopUpView.ButtonGreySprite;
                     break;
                 case "gold":
-                    btnOrderUpModeImg = popik.ButtonGoldSprite;
+                    buttonSprite = PopUpView.ButtonGoldSprite;
 				 	CurrentButtonsList[i].SetGlowAnimationState(true);
 					break;
                 default:
 					// Unknown colours fall back to green.
-					btnOrderUpModeImg = popik.ButtonGreenSprite;
+					buttonSprite = PopUpView.ButtonGreenSprite;
                     break;
             }
 
@@ -402,7 +402,7 @@ public class PopUpController : Singletone<PopUpController> {
 			CurrentButtonsList [i].SetAdditiveText (additiveTxt);
 			// Text is a localization token, resolved now and again whenever the button is
 			// re-enabled.
-			CurrentButtonsList[i].SetSpriteAndText(btnOrderUpModeImg, CurrentPopUp.Buttons[i].Text);
+			CurrentButtonsList[i].SetSpriteAndText(buttonSprite, CurrentPopUp.Buttons[i].Text);
         }
     }
 

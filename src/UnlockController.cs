@@ -14,10 +14,10 @@ public class UnlockController : Singletone<UnlockController> {
     public void UpdateState () {
         UpdateTerms();
         foreach (var block in NonMonoSingleton<TrackBlocksConfig>.Instance.Blocks) {
-            var tmp = block.Value;
-            if (tmp.IsUnlocked == false) {
-                if (Singletone<PlayerData>.Instance.StarsCount >= tmp.StarsToOpen) {
-                    ProcessUnlockBlock(tmp);
+            var blockTpl = block.Value;
+            if (blockTpl.IsUnlocked == false) {
+                if (Singletone<PlayerData>.Instance.StarsCount >= blockTpl.StarsToOpen) {
+                    ProcessUnlockBlock(blockTpl);
                 }
             }
         }
@@ -68,13 +68,13 @@ public class UnlockController : Singletone<UnlockController> {
         Debug.Log("New Bike Unlocked: " + tpl.Id);
         Singletone<PlayerData>.Instance.UnlockBike(tpl.Id);
         ActionNewBikeUnlocked(tpl);
-        bool bikere = true;
-        foreach (var bik in NonMonoSingleton<BikesConfig>.Instance.BikesList) {
-            if (bik.IsUnlocked == false) {
-                bikere = false;
+        bool allBikesUnlocked = true;
+        foreach (var bike in NonMonoSingleton<BikesConfig>.Instance.BikesList) {
+            if (bike.IsUnlocked == false) {
+                allBikesUnlocked = false;
             }
         }
-        if (bikere)
+        if (allBikesUnlocked)
             Singletone<ST_GameServiceManager>.Instance.UnlockAchievement("Biker");
 
     }
@@ -131,12 +131,12 @@ public class UnlockController : Singletone<UnlockController> {
     private void UpdateTerms () {
         int stars = 0;
         foreach (var tpl in NonMonoSingleton<TracksConfig>.Instance.Tracks) {
-            var _t = tpl.Value;
-            if (_t.State == TrackState.Bronze)
+            var track = tpl.Value;
+            if (track.State == TrackState.Bronze)
                 stars += 1;
-            else if (_t.State == TrackState.Silver)
+            else if (track.State == TrackState.Silver)
                 stars += 2;
-            else if (_t.State == TrackState.Gold)
+            else if (track.State == TrackState.Gold)
                 stars += 3;
 
             Singletone<PlayerData>.Instance.StarsCount = stars;
