@@ -25,8 +25,7 @@ public class DiscountOfferPanel : MonoBehaviour {
 
 	void SetTimerText(TimeSpan time) {
 		// TotalHours keeps hours past 24 from wrapping: 26 h 5 min 3 s shows "26:05:03".
-		string textTime =  string.Format("{0:00}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
-		OfferTimerText.text = textTime;
+		OfferTimerText.text = string.Format("{0:00}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
 	}
 
 

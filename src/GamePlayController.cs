@@ -181,8 +181,8 @@ public class GamePlayController : Singletone<GamePlayController>
 		// also removes it in case the scene closes before the bike loads.
 		BikeFactory.ActionBikeLoaded -= HandleActionBikeLoaded;
 		_player = player;
-		// settings never returns null: without SetSettings it builds a fresh ST_TrackSettings
-		// object on every read, so this branch can add several objects to the scene.
+		// settings never returns null: without SetSettings it builds a default ST_TrackSettings,
+		// which hands itself to SetSettings when it wakes.
 		if (settings.UseTube)
 		{
 			// The tube path lifts the bike by 0.4 above the spawn point, and the tube is placed at
@@ -619,8 +619,8 @@ public class GamePlayController : Singletone<GamePlayController>
 
 	private void buyHelmet(int index)
 	{
-		// Button 1 opens the helmet store; any other button resumes time at 0.5 without the store.
-		if (index == 1)
+		// YES opens the helmet store; any other button resumes time at 0.5 without the store.
+		if (index == PopUpResults.YES)
 		{
 			SingletonePrefab<StoreUIController>.Instance.ShowStore(StoreSections.helmets);
 		}
@@ -811,8 +811,8 @@ public class GamePlayController : Singletone<GamePlayController>
 
 	private void HelmetPopUpClosed(int index)
 	{
-		// Index -1 opens the helmet store; the store hide handler then brings time back to 1.
-		if (index == -1)
+		// NO opens the helmet store; the store hide handler then brings time back to 1.
+		if (index == PopUpResults.NO)
 		{
 			SingletonePrefab<StoreUIController>.Instance.ShowStore(StoreSections.helmets);
 		}

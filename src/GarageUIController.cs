@@ -193,11 +193,11 @@ public class GarageUIController : Singletone<GarageUIController>
 	}
 	
 	/// <summary>
-	/// Only the result -1 triggers the Facebook login; any other popup result is ignored.
+	/// Only NO, the login button's code, triggers the Facebook login; any other result is ignored.
 	/// </summary>
 	private void HandleMopedkaPopUp (int res)
 	{
-		if(res == -1)
+		if(res == PopUpResults.NO)
 		{
 			NonMonoSingleton<ST_Facebook>.Instance.LogIn();
 		}
@@ -489,7 +489,7 @@ public class GarageUIController : Singletone<GarageUIController>
 	}
 	
 	/// <summary>
-	/// The first use shows a warning; only the confirm result (1) in EveryPlayPopUpHandler sets
+	/// The first use shows a warning; only YES in EveryPlayPopUpHandler sets
 	/// RePlayState, so later clicks skip the popup.
 	/// </summary>
 	public void ButtonEveryplayClick()
@@ -533,7 +533,7 @@ public class GarageUIController : Singletone<GarageUIController>
 	
 	private void EveryPlayPopUpHandler(int actionType)
 	{
-		if(actionType == 1)
+		if(actionType == PopUpResults.YES)
 		{
 			Singletone<PlayerData>.Instance.RePlayState = true;
 			Invoke("GoEveryplay", 0.5f);

@@ -43,8 +43,8 @@ public class MapUIController : MonoBehaviour
     private Vector3 _startPoint = Vector3.zero;
 
     private bool _isUIBlocked;
-    private float _deltax = default(float);
-    private float _velocity = default(float);
+    private float _deltax;
+    private float _velocity;
 
     private TrackPointUIController _selectedPoint;
     private FriendResultUIController _activeFriend;
@@ -75,7 +75,7 @@ public class MapUIController : MonoBehaviour
 		// Scales the orthographic size by the ratio of screen height to the canvas reference
 		// height. For example, with canvas height 1000, screen 1500 and size 5:
 		// (1500-1000)/1000*5+5 = 7.5.
-		var neededOrthSize = (((float)Screen.height - mainCanvas.sizeDelta.y)/ (float)mainCanvas.sizeDelta.y) * mainCamera.orthographicSize + mainCamera.orthographicSize;
+		var neededOrthSize = ((Screen.height - mainCanvas.sizeDelta.y)/ mainCanvas.sizeDelta.y) * mainCamera.orthographicSize + mainCamera.orthographicSize;
 		mainCamera.orthographicSize = neededOrthSize;
 
 		// This must come after the size calculation, which reads the old canvas height.
@@ -586,7 +586,7 @@ public class MapUIController : MonoBehaviour
         List<string[]> topRanks = new List<string[]>();
         for (int i = 0; i < topScoresLB.Count; i++)
         {
-            if (int.Parse(topScoresLB[i][2]) > 0 && int.Parse(topScoresLB[i][2]) <= 6)
+            if (int.Parse(topScoresLB[i][2]) > 0 && int.Parse(topScoresLB[i][2]) <= PLAYERS_COUNT)
             {
                 topRanks.Add(topScoresLB[i]);
             }
@@ -602,9 +602,8 @@ public class MapUIController : MonoBehaviour
     public string convertGoogleScoreToTime(long score)
     {
         var t = TimeSpan.FromMilliseconds(score);
-	   string answer = string.Format("{0:D2}:{1:D2}:{2:D3}",
+	   return string.Format("{0:D2}:{1:D2}:{2:D3}",
                                     t.Minutes, t.Seconds, t.Milliseconds);
-        return answer;
     }
 
     private void LeaderboardsUpdate(List<string[]> leaderboards) {

@@ -55,8 +55,7 @@ public class MultiplayerPlayerPhoto : MonoBehaviour
         // Until a head is set, this object's position is left as it is.
         if (StickmansHead != null)
         {
-            Vector3 tmp = new Vector3(StickmansHead.position.x + DistanceX, StickmansHead.position.y + DistanceY, StickmansHead.position.z + DistanceZ);
-            ThisTransform.position = tmp;
+            ThisTransform.position = new Vector3(StickmansHead.position.x + DistanceX, StickmansHead.position.y + DistanceY, StickmansHead.position.z + DistanceZ);
         }
     }
 }

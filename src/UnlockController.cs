@@ -75,7 +75,7 @@ public class UnlockController : Singletone<UnlockController> {
             }
         }
         if (allBikesUnlocked)
-            Singletone<ST_GameServiceManager>.Instance.UnlockAchievement("Biker");
+            Singletone<ST_GameServiceManager>.Instance.UnlockAchievement(ST_GameServiceManager.Biker_Achievment);
 
     }
 
@@ -94,7 +94,7 @@ public class UnlockController : Singletone<UnlockController> {
         ActionBlockUnlocked(block);
 
         if (block.Id.Equals("desert")) {
-            Singletone<ST_GameServiceManager>.Instance.UnlockAchievement("Discoverer");
+            Singletone<ST_GameServiceManager>.Instance.UnlockAchievement(ST_GameServiceManager.Discoverer_Achievment);
         }
     }
 
